@@ -1,0 +1,60 @@
+using Microsoft.Xna.Framework;
+
+namespace RenroZo.Camera.Tweens
+{
+    /// <summary>
+    /// Runs the camera move and limit tweens together and stays active while either one is running.
+    /// </summary>
+    class CameraTweenController
+    {
+        CameraTween[] _Tweens;
+        public bool IsActive;
+
+        Camera2D _Camera;
+        CameraMoveTween _CameraMoveTween;
+        CameraLimitTween _CameraLimitTween;
+
+        public CameraTweenController(Camera2D camera)
+        {
+            _Camera = camera;
+            _CameraMoveTween = new CameraMoveTween();
+            _CameraLimitTween = new CameraLimitTween();
+            _Tweens = new CameraTween[] { _CameraMoveTween,_CameraLimitTween };
+        }
+
+        public void Update(GameTime gameTime)
+        {
+            int active_count = 0;
+            for (int i = 0; i < _Tweens.Length; i++)
+            {
+                CameraTween tween = _Tweens[i];
+                if (tween.IsActive)
+                {
+                    tween.Update(gameTime, _Camera);
+                    active_count++;
+                }
+            }
+
+            // IsActive is cleared only on the update after all tweens have finished.
+            if (active_count == 0)
+            {
+                IsActive = false;
+            }
+        }
+
+        /// <summary>
+        /// Starting a tween replaces any move tween already in progress.
+        /// </summary>
+        internal void CameraMoveTween(int time, Vector2 vector2, Vector2 vector2_3)
+        {
+            IsActive = true;
+            _CameraMoveTween.Init(time, vector2, vector2_3);
+        }
+
+        internal void CameraLimitTween(int time, Rectangle rectangle, Rectangle rectangle_3)
+        {
+            IsActive = true;
+            _CameraLimitTween.Init(time, rectangle, rectangle_3);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework;
+using RenroZo.RSMath;
+
+namespace RenroZo.RSDebug
+{
+    /// <summary>
+    /// Draws a non-negative integer with one texture per digit, spaced 15 pixels apart.
+    /// </summary>
+    class NumberDisplay
+    {
+        public Texture2D[] _Images;
+        
+        public NumberDisplay(Texture2D[] images)
+        {
+            _Images = images;
+        }
+
+        public void Draw(SpriteBatch spriteBatch, int value, int x, int y)
+        {
+            spriteBatch.Begin();
+            // Digit count from log10: 345 gives 3. A zero or negative value gives no valid count.
+            int digits = (int)(Math.Log10(value)+1);
+            for (int i = 0; i < digits; i++)
+            {
+                int number = value.NumberAt(i);
+                // Position (digits - i) * 15 places index 0 furthest right, so it must be the
+                // lowest digit.
+                spriteBatch.Draw(_Images[number], new Vector2((digits-i)*15 + x, y), Color.White);
+            }
+            spriteBatch.End();
+        }
+    }
+}
