@@ -5,7 +5,6 @@ using System.Reflection;
 using Microsoft.Xna.Framework;
 
 using RenroZo.Core;
-using RenroZo.Device;
 using RenroZo.Character;
 using RenroZo.Display;
 

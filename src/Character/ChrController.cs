@@ -543,7 +543,7 @@ namespace RenroZo.Character
         /// succeeded. A null actor hits all groups.
         /// </summary>
         public bool ATK(BitmapCharacter actor, Rectangle atk_range,
-            float x_pos, float z_pos, int z_area, int atk_value, Vector2 blow_force, int target_wait_frame, string hit_after_effect_key)
+            float x_pos, float z_pos, int z_area, int atk_value, Vector2 blow_force, int target_wait_frame, string hit_after_effect_key = null)
         {
             bool result = false;
 

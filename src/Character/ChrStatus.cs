@@ -160,7 +160,7 @@ namespace RenroZo.Character
 					return;
 				} else {
 					// 数
-					int num = Lib.NumberAt ( number, keta - 1 - i );
+					int num = RSMath.Lib.NumberAt ( number, keta - 1 - i );
 
 					image_list[i] = DataManager.ImagesResource[image_key_list[num]];
 				}

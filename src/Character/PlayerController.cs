@@ -2,15 +2,12 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using RenroZo.Data;
-using RenroZo.Calculate;
 using RenroZo.Sound;
 using RenroZo.Animation;
 using RenroZo.Display;
-using RenroZo.Stage;
 using RenroZo.RSEffect;
 using RenroZo.LoaderInfo;
 using RenroZo.RSMath;
-using RenroZo.RSEffect.Enum;
 
 namespace RenroZo.Character
 {

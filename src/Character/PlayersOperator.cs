@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using RenroZo.Display;
 using Microsoft.Xna.Framework.Graphics;
-using RenroZo.RSResource;
 using Microsoft.Xna.Framework;
 using RenroZo.Core;
 using RenroZo.Sound;
 using RenroZo.Animation;
-using RenroZo.Effect;
 using RenroZo.RSEffect;
 
 namespace RenroZo.Character

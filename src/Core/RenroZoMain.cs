@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using RenroZo.Data;
 using RenroZo.Display;
-using RenroZo.CAnimation;
 using RenroZo.Menu;
 using RenroZo.Sound;
 using RenroZo.Animation;

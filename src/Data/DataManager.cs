@@ -174,7 +174,7 @@ namespace RenroZo.Data
                         // A matching player is dequeued and not put back, so asking twice for the
                         // same index without it being returned loops forever on the second call.
                         PlayerObj player_obj = _QueueData.PlayerObj.Dequeue() as PlayerObj;                        
-                        if (player_obj.PlayerIndex == player_index)
+                        if ((int)player_obj.PlayerIndex == player_index)
                         {
                             chr = player_obj;
                             break;
@@ -240,7 +240,7 @@ namespace RenroZo.Data
         /// its IsInit flag then skips every allocation loop below, so only the screen wiring is
         /// redone.
         /// </summary>
-        public void CreateInstance(BitmapScreen screen, QueueInitParameter queue_param, bool is_image, bool is_chr, bool is_effect)
+        public void CreateInstance(BitmapScreen screen, QueueInitParameter queue_param, bool is_image = true, bool is_chr = false, bool is_effect = false)
         {
             _QueueData = new QueueData();
             _CreateInstance(screen, queue_param, is_image, is_chr, is_effect);
@@ -688,7 +688,7 @@ namespace RenroZo.Data
             int life = particle_info.Life + (int)(RenroZoMain.Random.NextDouble() * particle_info.LifeRandom);
             switch ((ParticleInfo.ParticleRenderType)particle_info.RenderType)
             {
-                case ParticleInfo.ParticleRenderType.Image:
+                case ParticleInfo.ParticleRenderType.BitmapObj:
                     p.Init(ImagesResource[particle_info.RenderObjectKey],
                         particle_info.ZIndex, particle_info.CameraWeight,
                         particle_info.BaseParameter,
@@ -716,7 +716,7 @@ namespace RenroZo.Data
         }
 
         //画像ビットマップを取得する
-        public BitmapImageObj GetBitmapImageObj(Texture2D texture2D, int x, int y, int z, int z_index, float camera_weight)
+        public BitmapImageObj GetBitmapImageObj(Texture2D texture2D, int x, int y, int z, int z_index, float camera_weight = 0f)
         {
             BitmapImageObj bio = _QueueData.BitmapImageObj.Dequeue() as BitmapImageObj;
             bio.Init(
@@ -725,7 +725,7 @@ namespace RenroZo.Data
             return bio;
         }
         //画像ビットマップを取得する
-        public BitmapAnimationObj GetBitmapAnimationObj(MotionList motion_list, int x, int y, int z, int z_index, float camera_weight, bool is_random_start)
+        public BitmapAnimationObj GetBitmapAnimationObj(MotionList motion_list, int x, int y, int z, int z_index, float camera_weight = 0f, bool is_random_start = false)
         {
             BitmapAnimationObj bio = _QueueData.BitmapAnimationObj.Dequeue() as BitmapAnimationObj;
             bio.Init(
@@ -734,7 +734,7 @@ namespace RenroZo.Data
             return bio;
         }
         //画像ビットマップを取得する
-        public BitmapAnimationObj GetBitmapAnimationObj(MotionList motion_list, int z_index, float camera_weight, bool is_random_start)
+        public BitmapAnimationObj GetBitmapAnimationObj(MotionList motion_list, int z_index, float camera_weight, bool is_random_start = false)
         {
             BitmapAnimationObj bio = _QueueData.BitmapAnimationObj.Dequeue() as BitmapAnimationObj;
             bio.Init(

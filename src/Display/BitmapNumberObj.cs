@@ -76,7 +76,7 @@ namespace RenroZo.Display
 
                 // Digits are filled from the most significant down: for 472, col is 3 and slots
                 // hold 4, 7, 2.
-                int n = Lib.NumberAt(number, col - 1 - i);
+                int n = RSMath.Lib.NumberAt(number, col - 1 - i);
                 _Images[i] = DataManager.ImagesResource[IMAGE_PATH_LIST[n]];
             }
 

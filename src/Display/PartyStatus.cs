@@ -170,7 +170,7 @@ namespace RenroZo.Display
             _NumberTexture[i] = null;
             break;
           }
-          int no = Lib.NumberAt( number, i );
+          int no = RSMath.Lib.NumberAt( number, i );
           _NumberTexture[i] = image_list[no];
         }
       }

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using RenroZo.Camera;
 using RenroZo.RSEffect;
-using RenroZo.Physics;
 using RenroZo.Core;
 using RenroZo.Animation;
 

@@ -12,7 +12,6 @@ using RenroZo.Animation;
 using RenroZo.Menu;
 using RenroZo.LoaderInfo;
 using RenroZo.RSEffect;
-using RenroZo.RSParticle;
 using RenroZo.Display;
 using RenroZo.Camera;
 
@@ -343,7 +342,7 @@ namespace RenroZo.Display
             // A skill learned at the new level replaces the skill list, then the skill set
             // matching the held weapon is reapplied.
             _SkillList = BitmapScreen.DB.GetSkill( LevelUpParam.Skill[ChrParam.Level] );
-            _SetSkill( GetWeapon() == null ? SkillList.SkillType.Normal : SkillList.SkillType.Weapon );
+            _SetSkill( GetWeapon() == null ? SkillList.SkillType.Hand : GetWeapon().SkillType );
             ret = 2;
           }
         }

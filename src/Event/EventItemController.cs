@@ -95,9 +95,11 @@ namespace RenroZo.Event
 
         public void Dispose()
         {
+            // .NET has no Thread.Abort: with EventFunction.IsActive off the threads return at their
+            // next command, and as background threads any that is still blocked ends with the process.
             foreach (ThreadQueueItem item in _ThreadQueueItems)
             {
-                item.Thread.Abort();
+                item.Thread.IsBackground = true;
             }
         }
     }

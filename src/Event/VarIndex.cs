@@ -1,7 +1,4 @@
 using System;
-using RenroZo.CXml;
-using RenroZo.CMap;
-using RenroZo.Object;
 
 namespace RenroZo.Event
 {

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using RenroZo.Scene;
 #endregion
 
 namespace RenroZo.Menu
@@ -147,7 +146,7 @@ namespace RenroZo.Menu
         /// Helper for checking if a key was newly pressed during this update. The controlling
         /// player specifies which keyboard to check; if it is null, any player's keyboard counts.
         /// </summary>
-        public bool IsKeyPress(Keys key, PlayerIndex? controllingPlayer)
+        public bool IsKeyPress(Keys key, PlayerIndex? controllingPlayer = null)
         {
             if (controllingPlayer != null)
             {
@@ -169,7 +168,7 @@ namespace RenroZo.Menu
         /// Helper for checking if a button was newly pressed during this update. 
         /// The controlling player specifies which controller button was pressed from.
         /// </summary>
-        public bool IsButtonPress(Buttons button, PlayerIndex? controllingPlayer)
+        public bool IsButtonPress(Buttons button, PlayerIndex? controllingPlayer = null)
         {
             if (controllingPlayer != null)
             {
@@ -195,7 +194,7 @@ namespace RenroZo.Menu
         /// The controllingPlayer parameter specifies which player to read input for.
         /// If this is null, it will accept input from any player.
         /// </summary>
-        public bool IsMenuSelect(PlayerIndex? controllingPlayer)
+        public bool IsMenuSelect(PlayerIndex? controllingPlayer = null)
         {
             // Menu select and pause share Start, so one press of Start can trigger both in the
             // same update.
@@ -210,7 +209,7 @@ namespace RenroZo.Menu
         /// The controllingPlayer parameter specifies which player to read input for.
         /// If this is null, it will accept input from any player.
         /// </summary>
-        public bool IsMenuCancel( PlayerIndex? controllingPlayer)
+        public bool IsMenuCancel( PlayerIndex? controllingPlayer = null)
         {
            // Escape and Back also count as pause, so a screen that checks both reacts twice to one
            // press.

@@ -81,7 +81,7 @@ namespace RenroZo.Menu
         /// <param name="screen">スクリーンのインスタンス</param>
         /// <param name="is_dispose">Dispose処理を実行するか</param>
         /// <param name="use_gc">ガベージコレクションを実行するか</param>
-        public static void RemoveScreen(ScreenBase screen, bool is_dispose, bool use_gc)
+        public static void RemoveScreen(ScreenBase screen, bool is_dispose = false, bool use_gc = false)
         {
             bool is_remove = false;
             for (int i = 0; i < Screens.Length; i++)

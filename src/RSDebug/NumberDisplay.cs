@@ -24,7 +24,7 @@ namespace RenroZo.RSDebug
             int digits = (int)(Math.Log10(value)+1);
             for (int i = 0; i < digits; i++)
             {
-                int number = value.NumberAt(i);
+                int number = RSMath.Lib.NumberAt(value, i);
                 // Position (digits - i) * 15 places index 0 furthest right, so it must be the
                 // lowest digit.
                 spriteBatch.Draw(_Images[number], new Vector2((digits-i)*15 + x, y), Color.White);

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Input;
 using RenroZo.Data;
 using RenroZo.LoaderInfo;
-using RenroZo.Calculate;
 
 namespace RenroZo.Sound
 {
@@ -148,7 +147,7 @@ namespace RenroZo.Sound
         /// <param name="volume"></param>
         /// <param name="pitch"></param>
         /// <param name="pan"></param>
-        public static void Stop(string key, int trans_time, float volume, float pitch, float pan)
+        public static void Stop(string key, int trans_time, float volume = 0f, float pitch = 0f, float pan = 0f)
         {
             SoundItem soundEffect = _Sounds[key];
             soundEffect.Stop(trans_time, volume, pitch, pan);

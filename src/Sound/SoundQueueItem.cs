@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Input;
 using RenroZo.Data;
-using RenroZo.Calculate;
 
 namespace RenroZo.Sound
 {

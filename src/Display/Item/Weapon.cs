@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using RenroZo.Display;
 using System.Collections;
 using Microsoft.Xna.Framework;
-using RenroZo.RSResource;
 using Microsoft.Xna.Framework.Graphics;
 using RenroZo.Skill;
 using RenroZo.Core;

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 
 using RenroZo.Character;
 using RenroZo.Data;
-using RenroZo.Effect;
 using RenroZo.LoaderInfo;
 
 namespace RenroZo.Display.Magic {

@@ -8,23 +8,16 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
-using XNATest.Mml;
-using XNATest.Data;
 using XNATest;
-using XNATest.Character;
-using XNATest.Menu;
-using XNATest.Xml;
 using RenroZo.Sound;
 using RenroZo.Scean;
 using RenroZo.Camera;
 using RenroZo.Animation;
-using RenroZo.Effect;
 using RenroZo.Data;
 using RenroZo.Character;
 using RenroZo.Event;
 using RenroZo.Map;
 using RenroZo.Display;
-using RenroZo.Aster;
 using RenroZo.Core;
 using RenroZo.LoaderInfo;
 
@@ -68,7 +61,9 @@ namespace RenroZo.Menu.Screen
         {
             // SetProcessorAffinity exists only on Xbox 360 under XNA; this pins loading to
             // hardware thread 4.
+#if XBOX
             Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
+#endif
             SoundController.Reset();
             _GamePauseScreen = new GamePauseScreen();
             _GamePauseScreen.CloseEvent += new CloseEventHandler(_GamePauseScreen_CloseEvent);

@@ -13,7 +13,6 @@ using RenroZo.Core;
 using RenroZo.Sound;
 using RenroZo;
 using RenroZo.RSEffect.Particle;
-using RenroZo.Device;
 
 namespace RenroZo.Menu.Screen
 {
@@ -212,11 +211,11 @@ namespace RenroZo.Menu.Screen
 			_SelectSaveDataScreen.CloseEvent += new CloseEventHandler(game_select_save_screen_CloseEvent);
 
 
-			_ConfirmScreen = new ConfirmScreen(DataManager.Strings[StringDB.confirm_exit_game]);
+			_ConfirmScreen = new ConfirmScreen(DataManager.Strings["confirm_exit_game"]);
 			_ConfirmScreen.CloseEvent += new CloseEventHandler(_ConfirmScreen_CloseEvent);
 		}
 
-		void _ConfirmScreen_CloseEvent(Menu.ScreenBase sender)
+		void _ConfirmScreen_CloseEvent(ScreenBase sender)
 		{
 			// Any answer other than Yes returns to the menu with input enabled.
 			if (_ConfirmScreen.Selected == ConfirmScreen.SelectedType.Yes)

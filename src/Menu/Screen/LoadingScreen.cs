@@ -1,7 +1,6 @@
 using RenroZo.Display;
 using RenroZo.Character;
 using RenroZo.Camera;
-using RenroZo.Stage;
 using RenroZo.LoaderInfo;
 using RenroZo.Data;
 using Microsoft.Xna.Framework;

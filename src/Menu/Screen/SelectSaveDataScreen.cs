@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework;
 using RenroZo.Menu.Entry;
 using RenroZo.Character;
 using RenroZo.Core;
-using RenroZo.Info;
 
 namespace RenroZo.Menu.Screen
 {
@@ -47,7 +46,7 @@ namespace RenroZo.Menu.Screen
             DB.CreateInstance(this, p);
 
             StringDisplay title = DB.GetStringDisplay(
-                            DataManager.Fonts.Fonts[FontTypes.TitleL],
+                            DataManager.Fonts.Fonts[FontDB.FontType_ScenceTitle],
                             DataManager.Strings["select_save_slot"],
                             -1,
                             StringDisplay.Align.Top,
