@@ -1,29 +1,41 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using RenroZo.Core;
 using RenroZo.Menu;
 using RenroZo.Menu.Screen;
 using Xunit;
+using Xunit.Abstractions;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("RenroZo.Tests.ExitLast", "RenroZo.Tests")]
 
 namespace RenroZo.Tests
 {
     /// <summary>
     /// The one game of the test run (RenroZoMain allows one instance), run frame by frame in its
-    /// own window, with its saves in a temporary data folder. Tests share it in one collection.
+    /// own window, with its saves in a temporary data folder. The collections share it, one after
+    /// another, and the "exit" collection, which ends it, runs last.
     /// </summary>
-    public class GameFixture : IDisposable
+    public class GameFixture
     {
-        public readonly RenroZoMain Game;
-        public readonly string DataFolder;
+        public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "renrozo-tests-" + Guid.NewGuid().ToString("N"));
+        public static readonly RenroZoMain Game = Start();
 
-        public GameFixture()
+        static GameFixture()
         {
-            DataFolder = Path.Combine(Path.GetTempPath(), "renrozo-tests-" + Guid.NewGuid().ToString("N"));
+        }
+
+        private static RenroZoMain Start()
+        {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
-            Game = new RenroZoMain();
-            Game.RunOneFrame();
+            RenroZoMain game = new RenroZoMain();
+            game.RunOneFrame();
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(DataFolder, true);
+            return game;
         }
 
         /// <summary>Runs the game's own loop for the given number of frames.</summary>
@@ -81,24 +93,54 @@ namespace RenroZo.Tests
             return null;
         }
 
+        /// <summary>Deletes every save slot's file.</summary>
+        public void DeleteSaves()
+        {
+            string folder = Path.Combine(DataFolder, "NinjaWar");
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// Clears the stack and opens the title as the credits hand it on, then waits until its
+        /// menu takes input.
+        /// </summary>
+        internal GameStartScreen Title()
+        {
+            Clear();
+            MenuController.AddScreen(new GameStartScreen());
+            Frames(200);
+            return Find<GameStartScreen>();
+        }
+
         /// <summary>Closes every open screen, as the game closes them.</summary>
         public void Clear()
         {
+            Until(() => !RenroZoMain.SaveDataController.IsSaving());
             while (MenuController.Screens[0] != null)
             {
                 MenuController.RemoveScreen(MenuController.Screens[0], true, false);
             }
-        }
-
-        public void Dispose()
-        {
-            Game.Dispose();
-            Directory.Delete(DataFolder, true);
         }
     }
 
     [CollectionDefinition("game")]
     public class GameCollection : ICollectionFixture<GameFixture>
     {
+    }
+
+    [CollectionDefinition("exit")]
+    public class ExitCollection : ICollectionFixture<GameFixture>
+    {
+    }
+
+    public class ExitLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+        {
+            return collections.OrderBy(collection => collection.DisplayName == "exit");
+        }
     }
 }

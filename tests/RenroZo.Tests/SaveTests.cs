@@ -21,6 +21,7 @@ namespace RenroZo.Tests
         [Fact]
         public void SaveIsWrittenEncodedAndReadBackWithFlagsAndParty()
         {
+            _Game.Clear();
             SaveData save = new SaveData(1);
             save.MapKey = "map\\world";
             save.MapPointID = "2";
@@ -31,7 +32,7 @@ namespace RenroZo.Tests
             RenroZoMain.SaveDataController.SaveGameData(save, new PlayerObj[0]);
             _Game.Until(() => !RenroZoMain.SaveDataController.IsSaving());
 
-            byte[] bytes = File.ReadAllBytes(Path.Combine(_Game.DataFolder, "NinjaWar", "save1"));
+            byte[] bytes = File.ReadAllBytes(Path.Combine(GameFixture.DataFolder, "NinjaWar", "save1"));
             Assert.DoesNotContain("stage1_clear", Encoding.UTF8.GetString(bytes));
 
             SaveData loaded = null;

@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using RenroZo.Data;
+using RenroZo.LoaderInfo;
+using RenroZo.Menu;
+using RenroZo.Menu.Screen;
+using Xunit;
+
+namespace RenroZo.Tests
+{
+    [Collection("game")]
+    public class TitleTests
+    {
+        private readonly GameFixture _Game;
+
+        public TitleTests(GameFixture game)
+        {
+            _Game = game;
+        }
+
+        [Fact]
+        public void CreditsGiveWayToTheTitleWhoseContinueIsDisabledWithoutASave()
+        {
+            _Game.Clear();
+            _Game.DeleteSaves();
+            MenuController.AddScreen(new StartCreditScreen());
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            _Game.Until(() => _Game.Find<GameStartScreen>() != null);
+            Assert.InRange(clock.Elapsed.TotalSeconds, 5.5, 8.5);
+            Assert.Null(_Game.Find<StartCreditScreen>());
+
+            GameStartScreen title = _Game.Find<GameStartScreen>();
+            _Game.Frames(200);
+            // Without a save Continue is not in the list: up from Start wraps round to Exit.
+            _Game.Press(Keys.Up);
+            _Game.Press(Keys.Enter);
+            Assert.IsType<ConfirmScreen>(MenuController.CurrentScreen);
+            _Game.Press(Keys.Escape);
+            Assert.Same(title, MenuController.CurrentScreen);
+
+            _Game.Press(Keys.Down);
+            _Game.Press(Keys.Enter);
+            Assert.IsType<SelectSaveDataScreen>(MenuController.CurrentScreen);
+            _Game.Press(Keys.Escape);
+            Assert.Same(title, MenuController.CurrentScreen);
+        }
+
+        [Fact]
+        public void GetFullVersionLeavesTheGameInTrialAndTheMenuUsable()
+        {
+            GameStartScreen title = _Game.Title();
+            _Game.Press(Keys.Down);
+            _Game.Press(Keys.Enter);
+            Assert.True(Guide.IsTrialMode);
+            Assert.Same(title, MenuController.CurrentScreen);
+
+            _Game.Press(Keys.Down);
+            _Game.Press(Keys.Enter);
+            Assert.IsType<ConfirmScreen>(MenuController.CurrentScreen);
+        }
+
+        [Fact]
+        public void JapaneseStringsHaveTheEnglishKeysAndTheFontsDrawThem()
+        {
+            var en = DataManager.ContentManager.Load<Dictionary<string, string>>("str\\en");
+            var ja = DataManager.ContentManager.Load<Dictionary<string, string>>("str\\ja");
+            Assert.Equal(en.Keys, ja.Keys);
+            foreach (string text in ja.Values)
+            {
+                foreach (char c in text)
+                {
+                    foreach (var font in DataManager.Fonts.Fonts)
+                    {
+                        Assert.Contains(c, font.Characters);
+                    }
+                }
+            }
+            var credits = DataManager.ContentManager.Load<ImageItemInfo[]>("img\\start_credit");
+            Assert.Contains(credits, item => item.FileName == "/start_credit/hd_warning_info_ja.png");
+            foreach (string page in new[] { "help", "combo", "ability" })
+            {
+                Assert.True(DataManager.ImagesResource.ContainsKey("/sys/controls/" + page + "_ja.png"));
+            }
+        }
+    }
+}
