@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using RenroZo.Core;
+using RenroZo.Data;
+using RenroZo.Display;
 using RenroZo.Menu;
 using RenroZo.Menu.Screen;
 using Xunit;
@@ -38,11 +41,16 @@ namespace RenroZo.Tests
             return game;
         }
 
+        // The platform's run loop does the GL work that loading threads hand to the main thread;
+        // RunOneFrame does not, so a frame here does it as that loop does.
+        private static readonly MethodInfo RunUIThreadWork = typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+
         /// <summary>Runs the game's own loop for the given number of frames.</summary>
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
             {
+                RunUIThreadWork.Invoke(null, null);
                 Game.RunOneFrame();
             }
         }
@@ -52,9 +60,9 @@ namespace RenroZo.Tests
         {
             for (int i = 0; i < max && !condition(); i++)
             {
-                Game.RunOneFrame();
+                Frames(1);
             }
-            Assert.True(condition(), "condition not reached in " + max + " frames");
+            Assert.True(condition(), "condition not reached in " + max + " frames; screens: " + string.Join(", ", (object[])MenuController.Screens));
         }
 
         /// <summary>
@@ -103,6 +111,20 @@ namespace RenroZo.Tests
             }
         }
 
+        /// <summary>Writes a save into a slot through the game's SaveDataController.</summary>
+        public void Save(SaveData save)
+        {
+            RenroZoMain.SaveDataController.SaveGameData(save, new PlayerObj[0]);
+            Until(() => !RenroZoMain.SaveDataController.IsSaving());
+        }
+
+        /// <summary>Waits until a stage has loaded and its enter script has turned it on.</summary>
+        public GameScreen Stage()
+        {
+            Until(() => Find<GameScreen>() != null && Find<LoadingScreen>() == null && Find<GameScreen>().IsActive);
+            return Find<GameScreen>();
+        }
+
         /// <summary>
         /// Clears the stack and opens the title as the credits hand it on, then waits until its
         /// menu takes input.
@@ -111,7 +133,7 @@ namespace RenroZo.Tests
         {
             Clear();
             MenuController.AddScreen(new GameStartScreen());
-            Frames(200);
+            Frames(300);
             return Find<GameStartScreen>();
         }
 

@@ -31,7 +31,7 @@ namespace RenroZo.Tests
             Assert.Null(_Game.Find<StartCreditScreen>());
 
             GameStartScreen title = _Game.Find<GameStartScreen>();
-            _Game.Frames(200);
+            _Game.Frames(300);
             // Without a save Continue is not in the list: up from Start wraps round to Exit.
             _Game.Press(Keys.Up);
             _Game.Press(Keys.Enter);
