@@ -80,12 +80,47 @@ namespace RenroZo.Tests
                 input.CurrentKeyboardStates[i] = on && key != Keys.None ? new KeyboardState(key) : new KeyboardState();
                 input.CurrentGamePadStates[i] = on && button != 0 ? new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button) : new GamePadState();
             }
+            InputFrame();
+        }
+
+        /// <summary>
+        /// Hands the states set in InputState to the current screen as the game does, then runs a
+        /// frame in which the game reads no other input (it would read the real, idle devices).
+        /// </summary>
+        private void InputFrame()
+        {
             ScreenBase screen = MenuController.CurrentScreen;
             if (screen != null && screen.IsActive)
             {
-                screen.HandleInput(input);
+                screen.HandleInput(InputState.Singleton);
             }
+            screen = MenuController.CurrentScreen;
+            MenuController.CurrentScreen = null;
             Frames(1);
+            if (MenuController.CurrentScreen == null)
+            {
+                MenuController.CurrentScreen = Array.IndexOf(MenuController.Screens, screen) >= 0 ? screen : MenuController.Screens.LastOrDefault(s => s != null);
+            }
+        }
+
+        private readonly GamePadState[] _Pads = new GamePadState[InputState.MaxInputs];
+
+        /// <summary>
+        /// One frame of one player's pad (buttons held and sticks), handed to the current screen
+        /// as the game hands it input; a button counts as pressed when the previous call did not
+        /// hold it.
+        /// </summary>
+        public void Pad(PlayerIndex player, Buttons buttons, Vector2 left = default, Vector2 right = default)
+        {
+            InputState input = InputState.Singleton;
+            for (int i = 0; i < InputState.MaxInputs; i++)
+            {
+                input.LastKeyboardStates[i] = input.CurrentKeyboardStates[i] = new KeyboardState();
+                input.LastGamePadStates[i] = _Pads[i];
+                _Pads[i] = i == (int)player ? new GamePadState(left, right, 0, 0, buttons) : new GamePadState();
+                input.CurrentGamePadStates[i] = _Pads[i];
+            }
+            InputFrame();
         }
 
         /// <summary>The first screen of the stack of the given type, or null.</summary>
