@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework.Input;
 using RenroZo.Core;
 using RenroZo.Data;
 using RenroZo.Display;
+using RenroZo.LoaderInfo;
 using RenroZo.Menu;
 using RenroZo.Menu.Screen;
 using Xunit;
@@ -151,6 +152,32 @@ namespace RenroZo.Tests
         {
             RenroZoMain.SaveDataController.SaveGameData(save, new PlayerObj[0]);
             Until(() => !RenroZoMain.SaveDataController.IsSaving());
+        }
+
+        /// <summary>
+        /// Opens a scene for the given heroes as the game's GameScreen start does, and waits until
+        /// it plays.
+        /// </summary>
+        public GameScreen StartStage(string scene, params string[] heroes)
+        {
+            Clear();
+            SaveData save = new SaveData(0);
+            save.MapKey = "map\\world";
+            save.MapPointID = "0";
+            for (int i = 0; i < heroes.Length; i++)
+            {
+                save.ChrDatas[i] = new ChrData(DataManager.ContentManager.Load<ChrInfo>(heroes[i]));
+            }
+            MenuController.AddScreen(new GameScreen(save, scene));
+            return Stage();
+        }
+
+        private static readonly FieldInfo ObjsField = typeof(BitmapScreen).GetField("_Objs", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>The objects of the given type that are on a screen now.</summary>
+        public static List<T> On<T>(BitmapScreen screen) where T : BitmapObj
+        {
+            return ((BitmapObj[])ObjsField.GetValue(screen)).OfType<T>().Where(obj => obj.IsActive).ToList();
         }
 
         /// <summary>Waits until a stage has loaded and its enter script has turned it on.</summary>
