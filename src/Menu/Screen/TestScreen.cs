@@ -51,7 +51,7 @@ namespace RenroZo.Menu.Screen
 					float y = 0;
 					float z = Core.RenroZoMain.Random.Next ( 300, 400 );
 
-					PlayerObj player = DB.GetCharacter ( "chr\\c004", BitmapCharacter.ChrType.Player, x, y, z ) as PlayerObj;
+					PlayerObj player = DB.GetCharacter ( "chr\\c004", BitmapCharacter.ChrType.Player, x, y, z, i ) as PlayerObj;
 					Add ( player );
 				}
 			}
