@@ -111,8 +111,17 @@ namespace RenroZo.Tests
         }
 
         [Fact]
-        public void AWeaponIsPickedUpSwungThrownAndDropped()
+        public void AnItemHealsAndAWeaponIsPickedUpSwungThrownAndDropped()
         {
+            DropItem potion = GameFixture.On<DropItem>(_Stage).Single(item => item.IsActiveItem);
+            _Player.ChrParam.HP = 100;
+            _Player.Trans.X = potion.Trans.X;
+            _Player.Trans.Z = potion.Trans.Z;
+            _Game.Pad(PlayerIndex.One, Buttons.X);
+            Assert.Equal(120, _Player.ChrParam.HP);
+            Assert.DoesNotContain(potion, GameFixture.On<DropItem>(_Stage));
+            Idle(2);
+
             // A weapon resting on the ground, as add_weapon puts one out (landing may break it).
             Weapon weapon = _Stage.DB.GetWeapon("weapon\\knife");
             weapon.Trans.X = _Player.Trans.X;
