@@ -169,7 +169,11 @@ namespace RenroZo.Tests
                 save.ChrDatas[i] = new ChrData(DataManager.ContentManager.Load<ChrInfo>(heroes[i]));
             }
             MenuController.AddScreen(new GameScreen(save, scene));
-            return Stage();
+            GameScreen stage = Stage();
+            // The stage's frame count starts at 0 with it, and no one takes damage in its first
+            // five frames.
+            Frames(10);
+            return stage;
         }
 
         private static readonly FieldInfo ObjsField = typeof(BitmapScreen).GetField("_Objs", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -178,6 +182,17 @@ namespace RenroZo.Tests
         public static List<T> On<T>(BitmapScreen screen) where T : BitmapObj
         {
             return ((BitmapObj[])ObjsField.GetValue(screen)).OfType<T>().Where(obj => obj.IsActive).ToList();
+        }
+
+        /// <summary>On the world map: two steps right where the links and flags allow, then enter.</summary>
+        public GameScreen MapRightRightEnter()
+        {
+            Press(Keys.Right);
+            Frames(60);
+            Press(Keys.Right);
+            Frames(60);
+            Press(Keys.Enter);
+            return Stage();
         }
 
         /// <summary>Waits until a stage has loaded and its enter script has turned it on.</summary>

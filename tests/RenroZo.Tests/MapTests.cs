@@ -43,13 +43,7 @@ namespace RenroZo.Tests
         public void ContinueLoadsTheSaveAndTheMapLeadsAlongItsLinksIntoAScene()
         {
             ContinueToMap(true);
-            _Game.Press(Keys.Right);
-            _Game.Frames(60);
-            _Game.Press(Keys.Right);
-            _Game.Frames(60);
-            _Game.Press(Keys.Enter);
-
-            GameScreen stage = _Game.Stage();
+            GameScreen stage = _Game.MapRightRightEnter();
             Assert.Equal(2, stage.SaveData.Index);
             Assert.Equal("2", stage.SaveData.MapPointID);
             Assert.True(stage.SaveData.Flags["stage1_clear"]);
@@ -62,13 +56,7 @@ namespace RenroZo.Tests
         public void APointWhoseFlagIsUnsetCannotBeReached()
         {
             ContinueToMap(false);
-            _Game.Press(Keys.Right);
-            _Game.Frames(60);
-            _Game.Press(Keys.Right);
-            _Game.Frames(60);
-            _Game.Press(Keys.Enter);
-
-            GameScreen stage = _Game.Stage();
+            GameScreen stage = _Game.MapRightRightEnter();
             Assert.Equal("1", stage.SaveData.MapPointID);
             Assert.Equal("scene_forest", stage.DB.CurrentStage.SceneID);
             _Game.Clear();

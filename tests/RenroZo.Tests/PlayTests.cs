@@ -24,9 +24,17 @@ namespace RenroZo.Tests
             _Stage = _Game.StartStage("scene\\start", "chr\\c012");
             _Player = _Stage.ChrController.Players[0];
             _Player.ChrParam.HP = _Player.ChrParam.HP_MAX = 100000;
-            // The stage's frame count starts at 0 with the stage, so an attack in its first
-            // frames would count as the next step of a combo.
+            // An attack in the stage's first frames would count as the next step of a combo.
             Idle(60);
+            // No enemy or trap interrupts the player here (they are StageTests').
+            foreach (AIChr enemy in _Stage.ChrController.Chrs.OfType<AIChr>().Where(chr => chr.IsActive))
+            {
+                enemy.Damage(99999, 10, Vector2.Zero);
+            }
+            foreach (BitmapObj trap in GameFixture.On<Trap>(_Stage).Concat<BitmapObj>(GameFixture.On<ThrowMagic>(_Stage)))
+            {
+                _Stage.Remove(trap);
+            }
         }
 
         private void Idle(int frames)
@@ -113,7 +121,7 @@ namespace RenroZo.Tests
         [Fact]
         public void AnItemHealsAndAWeaponIsPickedUpSwungThrownAndDropped()
         {
-            DropItem potion = GameFixture.On<DropItem>(_Stage).Single(item => item.IsActiveItem);
+            DropItem potion = GameFixture.On<DropItem>(_Stage).Single(item => item.IsActiveItem && item.Trans.X == 500);
             _Player.ChrParam.HP = 100;
             _Player.Trans.X = potion.Trans.X;
             _Player.Trans.Z = potion.Trans.Z;

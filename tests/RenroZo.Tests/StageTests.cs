@@ -76,12 +76,7 @@ namespace RenroZo.Tests
 
             // The flag opens the third point of the map.
             _Game.Frames(90);
-            _Game.Press(Keys.Right);
-            _Game.Frames(60);
-            _Game.Press(Keys.Right);
-            _Game.Frames(60);
-            _Game.Press(Keys.Enter);
-            Assert.Equal("scene_castle", _Game.Stage().DB.CurrentStage.SceneID);
+            Assert.Equal("scene_castle", _Game.MapRightRightEnter().DB.CurrentStage.SceneID);
             _Game.Clear();
         }
 
