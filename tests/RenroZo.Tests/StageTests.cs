@@ -81,6 +81,25 @@ namespace RenroZo.Tests
         }
 
         [Fact]
+        public void AfterTheFirstStageTheForestLeadsStraightOnIntoTheCastle()
+        {
+            GameScreen forest = _Game.StartStage("scene\\forest", "chr\\c013");
+            forest.SaveData.Flags["stage1_clear"] = true;
+            foreach (AIChr enemy in Enemies(forest))
+            {
+                enemy.Damage(99999, 10, Vector2.Zero);
+            }
+            _Game.Until(() => _Game.Find<GameScreen>() != forest && _Game.Find<GameScreen>() != null, 1800);
+            GameScreen castle = _Game.Stage();
+            Assert.Equal("scene_castle", castle.DB.CurrentStage.SceneID);
+            Assert.True(castle.SaveData.Flags["forest_clear"]);
+            Assert.Equal("c013", castle.SaveData.ChrDatas[0].ChrID);
+            BitmapCharacter boss = castle.ChrController.ChrHash["boss"];
+            Assert.NotNull(boss.GetWeapon());
+            _Game.Clear();
+        }
+
+        [Fact]
         public void PauseResumesShowsItsPagesAndRetiresToTheMapWithASave()
         {
             _Game.DeleteSaves();
