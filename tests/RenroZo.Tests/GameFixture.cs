@@ -67,10 +67,10 @@ namespace RenroZo.Tests
         }
 
         /// <summary>
-        /// A press of one key or button on every keyboard and pad, handed to the current screen
-        /// as the game hands it input, then one frame.
+        /// A press of one key on every player's keyboard, or on one player's, handed to the
+        /// current screen as the game hands it input, then one frame.
         /// </summary>
-        public void Press(Keys key, Buttons button = 0, PlayerIndex? only = null)
+        public void Press(Keys key, PlayerIndex? only = null)
         {
             InputState input = InputState.Singleton;
             for (int i = 0; i < InputState.MaxInputs; i++)
@@ -78,8 +78,8 @@ namespace RenroZo.Tests
                 bool on = only == null || (int)only == i;
                 input.LastKeyboardStates[i] = new KeyboardState();
                 input.LastGamePadStates[i] = new GamePadState();
-                input.CurrentKeyboardStates[i] = on && key != Keys.None ? new KeyboardState(key) : new KeyboardState();
-                input.CurrentGamePadStates[i] = on && button != 0 ? new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button) : new GamePadState();
+                input.CurrentKeyboardStates[i] = on ? new KeyboardState(key) : new KeyboardState();
+                input.CurrentGamePadStates[i] = new GamePadState();
             }
             InputFrame();
         }

@@ -53,17 +53,17 @@ namespace RenroZo.Tests
             _Game.Until(() => _Game.Find<ChrSelectScreen>() != null);
             _Game.Frames(120);
 
-            _Game.Press(Keys.Enter, 0, PlayerIndex.One);
-            _Game.Press(Keys.Enter, 0, PlayerIndex.Three);
-            _Game.Press(Keys.Right, 0, PlayerIndex.One);
-            _Game.Press(Keys.Enter, 0, PlayerIndex.One);
-            _Game.Press(Keys.Escape, 0, PlayerIndex.One);
-            _Game.Press(Keys.Right, 0, PlayerIndex.One);
-            _Game.Press(Keys.Enter, 0, PlayerIndex.Three);
+            _Game.Press(Keys.Enter, PlayerIndex.One);
+            _Game.Press(Keys.Enter, PlayerIndex.Three);
+            _Game.Press(Keys.Right, PlayerIndex.One);
+            _Game.Press(Keys.Enter, PlayerIndex.One);
+            _Game.Press(Keys.Escape, PlayerIndex.One);
+            _Game.Press(Keys.Right, PlayerIndex.One);
+            _Game.Press(Keys.Enter, PlayerIndex.Three);
             _Game.Frames(90);
             Assert.Null(_Game.Find<GameScreen>());
 
-            _Game.Press(Keys.Enter, 0, PlayerIndex.One);
+            _Game.Press(Keys.Enter, PlayerIndex.One);
             GameScreen stage = _Game.Stage();
             Assert.Equal(1, stage.SaveData.Index);
             Assert.Equal("c013 c013", stage.SaveData.ChrDatas[0].ChrID + " " + stage.SaveData.ChrDatas[2].ChrID);

@@ -53,8 +53,8 @@ namespace RenroZo.Tests
             Start("ChrSelectScreen");
             Assert.IsType<ChrSelectScreen>(MenuController.CurrentScreen);
             _Game.Frames(120);
-            _Game.Press(Keys.Enter, 0, PlayerIndex.One);
-            _Game.Press(Keys.Enter, 0, PlayerIndex.One);
+            _Game.Press(Keys.Enter, PlayerIndex.One);
+            _Game.Press(Keys.Enter, PlayerIndex.One);
             GameScreen stage = _Game.Stage();
             Assert.Equal(0, stage.SaveData.Index);
             _Game.Clear();
