@@ -2,7 +2,6 @@ using System.IO;
 using System.Text;
 using RenroZo.Core;
 using RenroZo.Data;
-using RenroZo.Display;
 using RenroZo.LoaderInfo;
 using Xunit;
 
@@ -29,8 +28,7 @@ namespace RenroZo.Tests
             save.ChrDatas[2] = new ChrData(DataManager.ContentManager.Load<ChrInfo>("chr\\c013"));
             save.ChrDatas[2].Level = 4;
 
-            RenroZoMain.SaveDataController.SaveGameData(save, new PlayerObj[0]);
-            _Game.Until(() => !RenroZoMain.SaveDataController.IsSaving());
+            _Game.Save(save);
 
             byte[] bytes = File.ReadAllBytes(Path.Combine(GameFixture.DataFolder, "NinjaWar", "save1"));
             Assert.DoesNotContain("stage1_clear", Encoding.UTF8.GetString(bytes));
