@@ -119,9 +119,7 @@ namespace RenroZo.AI {
 
     public class AIValueComparer : IComparer<AIValue> {
         public int Compare(AIValue x, AIValue y) {
-            // The difference is truncated to int, so values that differ by less than 1 compare as
-            // equal. For example, 3.7 against 3.2 gives 0.
-            return (int)(y.Value - x.Value);
+            return y.Value.CompareTo(x.Value);
         }
     }
 }

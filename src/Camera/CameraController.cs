@@ -98,11 +98,11 @@ namespace RenroZo.Camera
             end_x = end_x - _Camera.Trans.Rect.Width / 2;
             start_y = start_y - (_Camera.Trans.Rect.Height - CAM_OFFSET_Y);
             end_y = end_y - (_Camera.Trans.Rect.Height - CAM_OFFSET_Y);
-            // A zero time jumps at once; this path writes Z rather than Y.
+            // A zero time jumps at once.
             if (time == 0)
             {
                 _Camera.Trans.X = end_x;
-                _Camera.Trans.Z = end_y;
+                _Camera.Trans.Y = end_y;
                 return;
             }
             _CameraTweenController.CameraMoveTween(time, new Vector2(start_x, start_y), new Vector2(end_x, end_y));

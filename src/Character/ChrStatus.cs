@@ -228,7 +228,7 @@ namespace RenroZo.Character
 			float barValue_HP = ( float ) _Chr.ChrParam.HP / _Chr.ChrParam.HP_MAX;
 			g.SpriteBatch.Draw ( _BarImageHP, new Rectangle ( ( int ) pos.X + 112, ( int ) pos.Y + 40, ( int ) ( barValue_HP * BAR_WIDTH ), BAR_HEIGHT ), Color.White );
 
-			float barValue_MP = ( float ) _Chr.ChrParam.MP / _Chr.ChrParam.MP_MAX;
+			float barValue_MP = _Chr.ChrParam.MP_MAX > 0 ? ( float ) _Chr.ChrParam.MP / _Chr.ChrParam.MP_MAX : 0;
 			g.SpriteBatch.Draw ( _BarImageMP, new Rectangle ( ( int ) pos.X + 112, ( int ) pos.Y + 63, ( int ) ( barValue_MP * BAR_WIDTH ), BAR_HEIGHT ), Color.White );
 
 			g.SpriteBatch.Draw ( _StatusOver_T, new Vector2 ( pos.X, pos.Y ), Color.White );

@@ -216,7 +216,7 @@ namespace RenroZo.Display
                             break;
                         }
                         //少し近くなったらストップ
-                        if (_TargetLength < TARGET_FAR_LENGTH)
+                        if (_TargetLength > TARGET_NEAR_LENGTH)
                         {
                             Move(moveX * 0.5f, moveZ * 0.5f);
                             break;

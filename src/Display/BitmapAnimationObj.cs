@@ -129,9 +129,9 @@ namespace RenroZo.Display
 			base.Update ( gameTime );
 			CurrentFrame += FrameFactor * Animation.TimeManager.Scale;
 
-			// Wraps once past the last whole frame so the (int) index used in Draw stays inside
-			// Frames.
-			if ( CurrentFrame > CurrentMotion.FrameCount - 1 ) {
+			// Wraps once past the end of the last frame so the (int) index used in Draw stays
+			// inside Frames.
+			if ( CurrentFrame >= CurrentMotion.FrameCount ) {
 				CurrentFrame = 0;
 			}
 		}
@@ -210,18 +210,18 @@ namespace RenroZo.Display
 			for ( int i = 0 ; i < frame.ElementCount ; ++i ) {
 				AnimationItem element = frame.Elements[i];
 					
-				// Unlike the other Draw overloads this one does not skip elements with a null
-				// texture.
-				g.SpriteBatch.Draw ( element.Image.Texture,
-																new Vector2 ( Trans.X + element.X * scale.X - camera.Trans.X * CameraWeight - MotionList.Rect.Width * scale.X / 2, 
-																Trans.Y + Trans.Z + element.Y * scale.Y - camera.Trans.Y * CameraWeight - MotionList.Rect.Height * scale.Y ),
-																element.Image.Rect,
-																color,
-																element.Rad + rad,
-																new Vector2 ( MotionList.Rect.Width / 2, MotionList.Rect.Height / 2 ),
-																element.Scale * scale,
-																element.Flip,
-																0 );
+				if ( element.Image.Texture != null ) {
+					g.SpriteBatch.Draw ( element.Image.Texture,
+																	new Vector2 ( Trans.X + element.X * scale.X - camera.Trans.X * CameraWeight - MotionList.Rect.Width * scale.X / 2, 
+																	Trans.Y + Trans.Z + element.Y * scale.Y - camera.Trans.Y * CameraWeight - MotionList.Rect.Height * scale.Y ),
+																	element.Image.Rect,
+																	color,
+																	element.Rad + rad,
+																	new Vector2 ( MotionList.Rect.Width / 2, MotionList.Rect.Height / 2 ),
+																	element.Scale * scale,
+																	element.Flip,
+																	0 );
+				}
 			}
 
 			DrawEnd ( g );

@@ -356,7 +356,7 @@ namespace RenroZo.Display
 
             //アニメーションを更新する
             CurrentFrame += 0.32f * TimeManager.Scale;
-            if (CurrentFrame > _CurrentMotion.FrameCount - 1)
+            if (CurrentFrame >= _CurrentMotion.FrameCount)
             {
                 _IsEndPlay = false;
                 CurrentFrame = 0;
@@ -476,6 +476,7 @@ namespace RenroZo.Display
 
                             int atk = (int)(ChrParam.Atk * CurrentActionQueue.AtkFactor);
                             int target_wf = CurrentActionQueue.TargetWaitFrame;
+                            Vector2 atk_blow_force = CurrentActionQueue.BlowForce;
                             string after_sound_key = CurrentActionQueue.HitAfterSoundKey;
                             string after_effect_key = CurrentActionQueue.HitAfterEffectKey;
 
@@ -488,7 +489,7 @@ namespace RenroZo.Display
                             }
                             if (Trans.Y < 0)
                             {//空中のため吹き飛ばしを半減させる
-                                CurrentActionQueue.BlowForce.X *= .5f;
+                                atk_blow_force.X *= .5f;
                                 atk = (int)(atk * 1.5f);
                                 target_wf = (int)(target_wf * 1.5f);
                             }
@@ -521,7 +522,7 @@ namespace RenroZo.Display
                                 }
                             }
                             else if (BitmapScreen.ChrController.ATK(this, rect, Trans.X, Trans.Z, ChrParam.Size,
-                                 atk, CurrentActionQueue.BlowForce, target_wf, after_effect_key))
+                                 atk, atk_blow_force, target_wf, after_effect_key))
                             {
 
                                 if (after_sound_key != null)

@@ -63,7 +63,7 @@ namespace RenroZo.Display
                                     null,
                                     color,
                                     rad,
-                                    new Vector2((float)Trans.Rect.Width / scale.X / 2.0f, (float)Trans.Rect.Height / scale.Y / 2.0f),
+                                    new Vector2((float)Trans.Rect.Width / 2.0f, (float)Trans.Rect.Height / 2.0f),
                                     scale,
                                     SpriteEffects.None,
                                     0.0f);

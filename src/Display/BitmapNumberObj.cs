@@ -63,7 +63,7 @@ namespace RenroZo.Display
             base.Init(new Rectangle(0, 0, 100, 50));
 
             //桁数を求める
-            int col = (int)Math.Log10(number) + 1;
+            int col = number > 0 ? (int)Math.Log10(number) + 1 : 1;
 
             //桁数を更新する
             for (int i = 0; i < _Images.Length; i++)

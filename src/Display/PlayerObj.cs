@@ -259,8 +259,7 @@ namespace RenroZo.Display
     }
 
     /// <summary>
-    /// A landed hit cancels charging; the emitter is left for the next release or full MP to
-    /// remove.
+    /// A landed hit cancels charging and removes its emitter.
     /// </summary>
     public override bool Damage( int atk, int wait_frame, Vector2 blow_force )
     {
@@ -268,6 +267,11 @@ namespace RenroZo.Display
       if ( ret )
       {
         _IsCharge = false;
+        if ( _PEmitter != null )
+        {
+          BitmapScreen.Remove( _PEmitter );
+          _PEmitter = null;
+        }
       }
       return ret;
     }

@@ -176,15 +176,15 @@ namespace RenroZo.Display
                 {
                     _ShowTimer = _DefaultShowTimer;
 
-                    // The Idle_Left animation is used for the shown state, and Idle_Right with the
-                    // sound and projectile for the switch to hidden.
+                    // The Idle_Right animation is used for the hidden state, and Idle_Left with the
+                    // sound and projectile for the switch to shown.
                     if (_IsShow)
                     {
-                        SetAnimation(Animation.AnimationID.ID.Idle_Left);
+                        SetAnimation(Animation.AnimationID.ID.Idle_Right);
                     }
                     else
                     {
-                        SetAnimation(Animation.AnimationID.ID.Idle_Right);
+                        SetAnimation(Animation.AnimationID.ID.Idle_Left);
 
                         if (_ShowSoundKey != null)
                         {

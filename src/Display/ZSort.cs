@@ -17,13 +17,11 @@ namespace RenroZo.Display
             {
                 if (obj1.Trans.Z == obj2.Trans.Z)
                 {
-                    // Float differences are truncated, so objects less than one unit apart compare
-                    // as equal.
-                    return (int)(obj1.Trans.X - obj2.Trans.X);
+                    return obj1.Trans.X.CompareTo(obj2.Trans.X);
                 }
                 else
                 {
-                    return (int)(obj1.Trans.Z - obj2.Trans.Z);
+                    return obj1.Trans.Z.CompareTo(obj2.Trans.Z);
                 }
             }
             else
@@ -44,11 +42,11 @@ namespace RenroZo.Display
             {
                 if (obj2.Trans.Z == obj1.Trans.Z)
                 {
-                    return (int)(obj2.Trans.X - obj1.Trans.X);
+                    return obj2.Trans.X.CompareTo(obj1.Trans.X);
                 }
                 else
                 {
-                    return (int)(obj2.Trans.Z - obj1.Trans.Z);
+                    return obj2.Trans.Z.CompareTo(obj1.Trans.Z);
                 }
             }
             else

@@ -130,7 +130,7 @@ namespace RenroZo.Display.Magic
                 _CurrentFrame += _FrameFactor * TimeManager.Scale;
                 // Wrapping only after passing the last index lets the last frame be shown before
                 // returning to frame 0.
-                if (_CurrentFrame > _CurrentMotion.FrameCount - 1)
+                if (_CurrentFrame >= _CurrentMotion.FrameCount)
                 {
                     _CurrentFrame = 0;
                 }
