@@ -839,13 +839,13 @@ namespace RenroZo.Data
         {
             TrapInfo info = DataManager.ContentManager.Load<TrapInfo>(key);            
             _MemoryManager.Add(key, info);
-            // A trap with a throw key also registers that throw parameter under the throw key, so
-            // two traps sharing one throw key make the second registration throw on the duplicate.
+            // A trap with a throw key also registers that throw parameter under the throw key; two
+            // traps sharing one throw key share that entry.
             // The motion is loaded up front so it is cached before the trap spawns.
             if (info.ThrowKey != null)
             {
                 ThrowParameter param = new ThrowParameter(DataManager.ContentManager.Load<ThrowInfo>(info.ThrowKey));
-                _MemoryManager.Add(info.ThrowKey, param);
+                _MemoryManager[info.ThrowKey] = param;
             }
             GetMotion(info.Motion);//先に登録
         }

@@ -118,10 +118,13 @@ namespace RenroZo.Data
                             data = new SaveData(int.Parse(reader.Value));
                             break;
                         case "MapKey":
+                            // A null key was written as an empty element, which has no text to read.
+                            if (reader.IsEmptyElement) break;
                             reader.Read();
                             data.MapKey = reader.Value;
                             break;
                         case "MapPointID":
+                            if (reader.IsEmptyElement) break;
                             reader.Read();
                             data.MapPointID = reader.Value;
                             break;

@@ -45,9 +45,12 @@ namespace RenroZo.Event
 
         void event_thread_Complete(EventThread sender)
         {
-            // This runs on the worker thread while Exec dequeues on the caller's thread, and the
-            // queue has no lock around either call.
-            _ThreadQueues.Enqueue(sender.ThreadQueueItem);
+            // This runs on the worker thread while Exec dequeues on the caller's thread, so both
+            // lock the queue.
+            lock (_ThreadQueues)
+            {
+                _ThreadQueues.Enqueue(sender.ThreadQueueItem);
+            }
         }
 
         public void Register(EventItem evn)
@@ -81,16 +84,22 @@ namespace RenroZo.Event
                 return;
             }
 
-            // If all three threads are busy the request is dropped without being queued.
-            if (_ThreadQueues.Count == 0)
-            {
-                return;
-            }
+            // An unregistered event name throws KeyNotFoundException before a thread is taken from
+            // the queue.
+            EventItem event_item = _EventItems[evn];
 
-            ThreadQueueItem thread_queue_item = _ThreadQueues.Dequeue();
-            // An unregistered event name throws KeyNotFoundException after a thread has already
-            // been taken from the queue.
-            thread_queue_item.EventThread.Init(_EventItems[evn]);
+            ThreadQueueItem thread_queue_item;
+            lock (_ThreadQueues)
+            {
+                // If all three threads are busy the request is dropped without being queued.
+                if (_ThreadQueues.Count == 0)
+                {
+                    return;
+                }
+
+                thread_queue_item = _ThreadQueues.Dequeue();
+            }
+            thread_queue_item.EventThread.Init(event_item);
         }
 
         public void Dispose()
