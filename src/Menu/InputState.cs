@@ -151,6 +151,9 @@ namespace RenroZo.Menu
             if (controllingPlayer != null)
             {
                 PlayerIndex playerIndex = (PlayerIndex)controllingPlayer;
+                // Records the player that was checked, as IsButtonPress does, so a menu chosen
+                // with the keyboard hands on that player.
+                LastButtonPressPlayer = playerIndex;
                 int i = (int)playerIndex;
 
                 // A press is a key that is down now and was up in the previous update, so holding

@@ -20,8 +20,8 @@ namespace RenroZo.RSDebug
         public void Draw(SpriteBatch spriteBatch, int value, int x, int y)
         {
             spriteBatch.Begin();
-            // Digit count from log10: 345 gives 3. A zero or negative value gives no valid count.
-            int digits = (int)(Math.Log10(value)+1);
+            // Digit count from log10: 345 gives 3. Zero has no log and is one digit.
+            int digits = value > 0 ? (int)(Math.Log10(value)+1) : 1;
             for (int i = 0; i < digits; i++)
             {
                 int number = RSMath.Lib.NumberAt(value, i);

@@ -1,4 +1,5 @@
 #region Using declarations
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using RenroZo;
@@ -36,6 +37,7 @@ namespace RenroZo.Menu.Entry
         /// -1 means no entry is selected; it becomes 0 when the first active entry is added.
         /// </summary>
         private int _SelectedIndex;         // 選択箇所
+        private List<EntryItem> _InactiveEntries = new List<EntryItem>(); // 無効なエントリー
 
         public DirectionType Direction;     // 方向指定
 
@@ -68,6 +70,12 @@ namespace RenroZo.Menu.Entry
                     _Entries[count] = null;
                 }
             }
+            // Inactive entries are on the screen too, though not in _Entries.
+            foreach (EntryItem entry in _InactiveEntries)
+            {
+                BitmapScreen.Remove(entry.AnimationObj);
+            }
+            _InactiveEntries.Clear();
             _SelectedIndex = -1;
             _EntryCount = 0;
             // Clear also re-enables input, undoing a lock set by SelectEntry.
@@ -119,6 +127,7 @@ namespace RenroZo.Menu.Entry
             {
                 //ゴミ箱へ
                 entry.AnimationObj.SetAnimation(AnimationID.ID.Ded_Left);
+                _InactiveEntries.Add(entry);
             }
         }
         
@@ -131,6 +140,7 @@ namespace RenroZo.Menu.Entry
             if (is_remove_bitmap)
             {
                 BitmapScreen.Remove(entry.AnimationObj);
+                _InactiveEntries.Remove(entry);
             }
             else
             {
@@ -153,14 +163,27 @@ namespace RenroZo.Menu.Entry
                     continue;
                 }
             }
-            // Decremented even when the entry was not found in the array.
+            // An inactive entry was never in the array, so the count and selection stay.
+            if (remove_index < 0)
+            {
+                return;
+            }
             _EntryCount--;
 
             //削除したインデックスが選択箇所の場合
             if (remove_index == _SelectedIndex)
             {
-                _SelectedIndex = 0;
-                _SelectIndexProc();
+                // The first entry is selected again, or none when no entry is left.
+                _SelectedIndex = _EntryCount > 0 ? 0 : -1;
+                if (_SelectedIndex == 0)
+                {
+                    _SelectIndexProc();
+                }
+            }
+            else if (remove_index < _SelectedIndex)
+            {
+                // The selected entry moved one slot left with the later ones.
+                _SelectedIndex--;
             }
         }
         //************************************************************
@@ -229,7 +252,8 @@ namespace RenroZo.Menu.Entry
         /// <param name="is_sound"></param>
         public void SetSelectedIndex(int index, bool is_sound)
         {
-            if (IsActive == false)
+            // With no active entry there is nothing to select.
+            if (IsActive == false || _EntryCount == 0)
             {
                 return;
             }
@@ -272,12 +296,12 @@ namespace RenroZo.Menu.Entry
         }
 
         /// <summary>
-        /// Ignored while inactive. The menu locks itself only when a handler actually ran and the
+        /// Ignored while inactive or while no entry is selected. The menu locks itself only when a handler actually ran and the
         /// entry asks for it.
         /// </summary>
         public void SelectEntry(PlayerIndex playerIndex)
         {
-            if (IsActive == false)
+            if (IsActive == false || _SelectedIndex < 0)
             {
                 return;
             }

@@ -53,11 +53,12 @@ namespace RenroZo.Menu.Screen
       }
 
       _CurrentPlayTime -= gameTime.ElapsedGameTime.Milliseconds;
-      // Completion fires once the remaining time drops below zero; the last frame does not set the
-      // exact target.
+      // Completion fires once the remaining time drops below zero, after the exact target is set.
       if ( _CurrentPlayTime < 0 )
       {
         IsActive = false;
+        TargetTrans.Position = Position;
+        TargetTrans.Alpha = Alpha;
         if ( TweenComplete != null )
         {
           TweenComplete( EndIndex );

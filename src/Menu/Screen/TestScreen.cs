@@ -13,6 +13,7 @@ namespace RenroZo.Menu.Screen
 	public class TestScreen : BitmapScreen
 	{
 		PlayersOperator _Op;
+		bool _IsPlayerAdded;
 
 		/// <summary>
 		/// 初期化
@@ -43,8 +44,10 @@ namespace RenroZo.Menu.Screen
 		{
 			base.HandleInput ( input );
 
-			if ( input.IsButtonPress ( Buttons.A, null ) ) {
-				// Each A press spawns four players at random x in [100,200) and z in [300,400), on
+			// The pool holds four players, so only the first A press spawns them.
+			if ( input.IsButtonPress ( Buttons.A, null ) && !_IsPlayerAdded ) {
+				_IsPlayerAdded = true;
+				// An A press spawns four players at random x in [100,200) and z in [300,400), on
 				// the ground plane y = 0.
 				for ( int i = 0 ; i < 4 ; ++i ) {
 					float x = Core.RenroZoMain.Random.Next ( 100, 200 );

@@ -154,9 +154,9 @@ namespace RenroZo.RSEffect.Particle
                 per = 1;
             }
 
-            // Rate per frame is start + end * per, so end acts as an amount added on top of start,
-            // not the final rate. Start 0.5, end 1, halfway gives 1.0.
-            float out_per = _OutPutStart + _OutPutEnd * per;
+            // Rate per frame moves from start to end over the life. Start 0.5, end 1, halfway gives
+            // 0.75.
+            float out_per = _OutPutStart + (_OutPutEnd - _OutPutStart) * per;
 
             //現在の出力+出力量
             _CurrentOut += (out_per * TimeManager.Scale);

@@ -97,8 +97,8 @@ namespace RenroZo.RSEffect.Particle
                 src.Scale1 = a.Scale1 + (float)(RenroZoMain.Random.NextDouble() * b.Scale1);
                 src.Scale2 = a.Scale2 + (float)(RenroZoMain.Random.NextDouble() * b.Scale2);
 
-                // Random direction is used only when both a and b have it set.
-                src.IsRadDir = a.IsRadDir && b.IsRadDir;
+                // Random direction is a base setting; the random range has no say in it.
+                src.IsRadDir = a.IsRadDir;
         }
     }
 }
