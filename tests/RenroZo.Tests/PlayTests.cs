@@ -6,6 +6,7 @@ using RenroZo.Display;
 using RenroZo.Display.Item;
 using RenroZo.Display.Magic;
 using RenroZo.Menu.Screen;
+using RenroZo.RSEffect.Particle;
 using Xunit;
 
 namespace RenroZo.Tests
@@ -116,6 +117,18 @@ namespace RenroZo.Tests
             _Game.Pad(PlayerIndex.One, Buttons.B, new Vector2(0, 1));
             Assert.Equal(AnimationID.ID.Special3_Right, _Player.CurrentAnimation);
             Assert.InRange(_Player.ChrParam.MP, 0, 1);
+            Idle(60);
+
+            // A hit while charging ends the charge and takes its particles away.
+            PEmitter[] others = GameFixture.On<PEmitter>(_Stage).ToArray();
+            for (int i = 0; i < 10; i++)
+            {
+                _Game.Pad(PlayerIndex.One, Buttons.RightShoulder);
+            }
+            PEmitter charge = GameFixture.On<PEmitter>(_Stage).Except(others).Single();
+            _Player.Damage(1, 10, Vector2.Zero);
+            Idle(40);
+            Assert.False(charge.IsActive);
         }
 
         [Fact]

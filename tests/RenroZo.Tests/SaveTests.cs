@@ -55,6 +55,13 @@ namespace RenroZo.Tests
             _Game.Until(() => checked_slots);
             RenroZoMain.SaveDataController.HasDataComplete -= has;
             Assert.True(RenroZoMain.SaveDataController.HasSaveDataAt(1));
+
+            // A save with no map yet keeps its map point.
+            SaveData fresh = new SaveData(2);
+            fresh.MapPointID = "3";
+            SaveData read = SaveData.ReadXmlString(new MemoryStream(Encoding.UTF8.GetBytes(fresh.ToXmlString())));
+            Assert.Null(read.MapKey);
+            Assert.Equal("3", read.MapPointID);
         }
     }
 }

@@ -1,8 +1,16 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using RenroZo.AI;
+using RenroZo.Animation;
+using Microsoft.Xna.Framework.Content;
 using RenroZo.Character;
+using RenroZo.Data;
+using RenroZo.LoaderInfo;
 using RenroZo.Display;
 using RenroZo.Display.Item;
 using RenroZo.Display.Magic;
@@ -187,6 +195,14 @@ namespace RenroZo.Tests
             ninja.ChrParam.DamageSubstitution = 1;
             ninja.Damage(1, 10, Vector2.Zero);
             Assert.Contains(GameFixture.On<DropItem>(stage), item => !item.IsActiveItem);
+
+            // Behaviours whose scores differ by less than one still sort highest first.
+            AIValue low = new AIValue(), high = new AIValue();
+            low.Value = 3.2f;
+            high.Value = 3.7f;
+            AIValue[] values = { low, high };
+            Array.Sort(values, AIQueue.AIValueComparer);
+            Assert.Same(high, values[0]);
         }
 
         [Fact]
@@ -198,7 +214,31 @@ namespace RenroZo.Tests
             player.Trans.X = 1300;
             _Game.Until(() => GameFixture.On<Trap>(stage).Any());
             Assert.Empty(GameFixture.On<ThrowMagic>(stage));
-            _Game.Until(() => GameFixture.On<ThrowMagic>(stage).Any(), 600);
+            // A trap fires its arrow as it shows itself again (the camera may bring in another).
+            ThrowMagic arrow = null;
+            _Game.Until(() => (arrow = GameFixture.On<ThrowMagic>(stage).FirstOrDefault(magic => GameFixture.On<Trap>(stage).Any(trap => magic.Trans.X == trap.Trans.X && magic.Trans.Z == trap.Trans.Z + 1))) != null, 600);
+            Assert.Contains(GameFixture.On<Trap>(stage), trap => arrow.Trans.X == trap.Trans.X && trap.CurrentAnimation == AnimationID.ID.Idle_Left);
+
+            // The arrow faces along its flight: moving down the screen, it points down.
+            arrow.Force = new Vector3(0, 0, 5);
+            _Game.Frames(1);
+            Assert.Equal(MathHelper.PiOver2, (float)RadField.GetValue(arrow), 3);
+
+            // A camera move of no time jumps there at once, in height too.
+            stage.CameraController.MoveCamera(0, 1000, 400);
+            float y = stage.Camera.Trans.Y;
+            stage.CameraController.MoveCamera(0, 1000, 500);
+            Assert.Equal(y + 100, stage.Camera.Trans.Y);
+
+            // A second trap with the same throw key registers beside the first.
+            TrapInfo spike = DataManager.ContentManager.Load<TrapInfo>("trap\\spike");
+            TrapInfo copy = new TrapInfo { Motion = spike.Motion, ThrowKey = spike.ThrowKey };
+            var assets = (Dictionary<string, object>)typeof(ContentManager).GetProperty("LoadedAssets", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(DataManager.ContentManager);
+            assets["trap/copy"] = copy;
+            Assert.Null(Record.Exception(() => stage.DB.RegistTrap("trap\\copy")));
+            assets.Remove("trap/copy");
         }
+
+        private static readonly FieldInfo RadField = typeof(PhyObj).GetField("_Rad", BindingFlags.Instance | BindingFlags.NonPublic);
     }
 }

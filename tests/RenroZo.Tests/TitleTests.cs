@@ -44,18 +44,39 @@ namespace RenroZo.Tests
             Assert.IsType<SelectSaveDataScreen>(MenuController.CurrentScreen);
             _Game.Press(Keys.Escape);
             Assert.Same(title, MenuController.CurrentScreen);
+
+            // Without a save every slot to load is disabled: the cursor and Enter do nothing.
+            SelectSaveDataScreen load = new SelectSaveDataScreen();
+            load.Init(SelectSaveDataScreen.Types.Load);
+            MenuController.AddScreen(load);
+            _Game.Press(Keys.Down);
+            _Game.Press(Keys.Enter);
+            Assert.Same(load, MenuController.CurrentScreen);
+            Assert.Equal(-1, load.SelectSaveIndex);
+            _Game.Press(Keys.Escape);
         }
 
         [Fact]
         public void GetFullVersionLeavesTheGameInTrialAndTheMenuUsable()
         {
+            _Game.DeleteSaves();
             GameStartScreen title = _Game.Title();
             _Game.Press(Keys.Down);
             _Game.Press(Keys.Enter);
             Assert.True(Guide.IsTrialMode);
             Assert.Same(title, MenuController.CurrentScreen);
 
+            // Once bought, the entry leaves the menu and Exit, below it, stays selected.
             _Game.Press(Keys.Down);
+            Guide.IsTrialMode = false;
+            try
+            {
+                _Game.Frames(1);
+            }
+            finally
+            {
+                Guide.IsTrialMode = true;
+            }
             _Game.Press(Keys.Enter);
             Assert.IsType<ConfirmScreen>(MenuController.CurrentScreen);
         }
