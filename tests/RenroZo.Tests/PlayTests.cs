@@ -119,7 +119,9 @@ namespace RenroZo.Tests
             Assert.InRange(_Player.ChrParam.MP, 0, 1);
             Idle(60);
 
-            // A hit while charging ends the charge and takes its particles away.
+            // A hit while charging ends the charge and takes its particles away, also where the hit
+            // does not stun.
+            _Player.ChrParam.IsDamageWait = false;
             PEmitter[] others = GameFixture.On<PEmitter>(_Stage).ToArray();
             for (int i = 0; i < 10; i++)
             {
