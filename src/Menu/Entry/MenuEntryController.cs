@@ -296,8 +296,8 @@ namespace RenroZo.Menu.Entry
         }
 
         /// <summary>
-        /// Ignored while inactive or while no entry is selected. The menu locks itself only when a handler actually ran and the
-        /// entry asks for it.
+        /// Ignored while inactive or while no entry is selected. The menu locks itself only when a
+        /// handler actually ran and the entry asks for it.
         /// </summary>
         public void SelectEntry(PlayerIndex playerIndex)
         {
