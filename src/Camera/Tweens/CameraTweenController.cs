@@ -45,16 +45,16 @@ namespace RenroZo.Camera.Tweens
         /// <summary>
         /// Starting a tween replaces any move tween already in progress.
         /// </summary>
-        internal void CameraMoveTween(int time, Vector2 vector2, Vector2 vector2_3)
+        internal void CameraMoveTween(int time, Vector2 start_pos, Vector2 end_pos)
         {
             IsActive = true;
-            _CameraMoveTween.Init(time, vector2, vector2_3);
+            _CameraMoveTween.Init(time, start_pos, end_pos);
         }
 
-        internal void CameraLimitTween(int time, Rectangle rectangle, Rectangle rectangle_3)
+        internal void CameraLimitTween(int time, Rectangle start_limit, Rectangle end_limit)
         {
             IsActive = true;
-            _CameraLimitTween.Init(time, rectangle, rectangle_3);
+            _CameraLimitTween.Init(time, start_limit, end_limit);
         }
     }
 }
