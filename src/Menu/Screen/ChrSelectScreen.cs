@@ -186,7 +186,7 @@ namespace RenroZo.Menu.Screen
                     {
                         // キャラクター変更
 
-                        int after_index = _SelectIndexList[i];
+                        int before_index = _SelectIndexList[i];
                         bool changed = false;
 
                         if (input.IsMenuLeft(playerIndex))
@@ -216,7 +216,7 @@ namespace RenroZo.Menu.Screen
 
                         if (changed)
                         {
-                            _SelectCountList[after_index]--;
+                            _SelectCountList[before_index]--;
                             _SelectCountList[_SelectIndexList[i]]++;
 
                             _RefreshPlayerIcon();

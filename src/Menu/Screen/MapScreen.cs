@@ -296,9 +296,9 @@ namespace RenroZo.Menu.Screen
                 RenroZo.Sound.SoundController.Stop(StringDB.sound_bgm_map, 1000, 0.0f, 0.0f, 0.0f);
 
                 _IsInput = false;
-                var open_mask = DB.GetCircleMask(new Vector2(640, 360), true);
-                open_mask.Complete += new CircleMask.CompleteEventHandler(close_mask_Complete);
-                this.Add(open_mask);
+                var close_mask = DB.GetCircleMask(new Vector2(640, 360), true);
+                close_mask.Complete += new CircleMask.CompleteEventHandler(close_mask_Complete);
+                this.Add(close_mask);
             }
         }
 
