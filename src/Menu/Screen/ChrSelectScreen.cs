@@ -147,7 +147,7 @@ namespace RenroZo.Menu.Screen
 
             // 文字列
 
-            StringDisplay s_display = DB.GetStringDisplay(DataManager.Fonts.Fonts[1], DataManager.Strings["chr_select"], -1, StringDisplay.Align.Middle, new Vector2(0, 120), StringDisplay.Styles.DropShadow, Color.White);
+            StringDisplay s_display = DB.GetStringDisplay(DataManager.Fonts.Fonts[FontDB.FontType_Desc], DataManager.Strings["chr_select"], -1, StringDisplay.Align.Middle, new Vector2(0, 120), StringDisplay.Styles.DropShadow, Color.White);
             s_display.ZIndex = 90000;
             Add(s_display);
 

@@ -56,7 +56,7 @@ namespace RenroZo.Menu.Screen
             DB.CreateInstance(this, param, true, false, false);
 
             this.Add(DB.GetBitmapImageObj(DataManager.ImagesResource["/sys/h_scroll.png"],620, 600, 0, 1000, 0.0f));
-            _StringDisplay = DB.GetStringDisplay(DataManager.Fonts.Fonts[3], title, -1, StringDisplay.Align.Top, new Vector2(0, 250), StringDisplay.Styles.None, Color.Black);
+            _StringDisplay = DB.GetStringDisplay(DataManager.Fonts.Fonts[FontDB.FontType_Confirm], title, -1, StringDisplay.Align.Top, new Vector2(0, 250), StringDisplay.Styles.None, Color.Black);
             this.Add(_StringDisplay);
 
             BitmapAnimationObj yes_motion_obj = DB.GetBitmapAnimationObj(DB.GetMotion("mot\\title\\yes"), 500, 0, 450, 1000, 1.0f, false);

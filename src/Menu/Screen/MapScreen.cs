@@ -171,15 +171,15 @@ namespace RenroZo.Menu.Screen
             this.Add(DB.GetBitmapImageObj(DataManager.ImagesResource["/sys/controls/bt_a.png"], 810, 610, 0, 10000, 0.0f));
 
             {
-                var string_display = DB.GetStringDisplay(DataManager.Fonts.Fonts[1], DataManager.Strings["map_help1"], -1, StringDisplay.Align.Bottom, new Vector2(-360, -100), StringDisplay.Styles.Boader, Color.White);
+                var string_display = DB.GetStringDisplay(DataManager.Fonts.Fonts[FontDB.FontType_Desc], DataManager.Strings["map_help1"], -1, StringDisplay.Align.Bottom, new Vector2(-360, -100), StringDisplay.Styles.Boader, Color.White);
                 string_display.ZIndex = 99999;
                 this.Add(string_display);
 
-                string_display = DB.GetStringDisplay(DataManager.Fonts.Fonts[1], DataManager.Strings["map_help2"], -1, StringDisplay.Align.Bottom, new Vector2(220, -100), StringDisplay.Styles.Boader, Color.White);
+                string_display = DB.GetStringDisplay(DataManager.Fonts.Fonts[FontDB.FontType_Desc], DataManager.Strings["map_help2"], -1, StringDisplay.Align.Bottom, new Vector2(220, -100), StringDisplay.Styles.Boader, Color.White);
                 string_display.ZIndex = 99999;
                 this.Add(string_display);
 
-                string_display = DB.GetStringDisplay(DataManager.Fonts.Fonts[1], DataManager.Strings["map_help3"], -1, StringDisplay.Align.Bottom, new Vector2(0, -100), StringDisplay.Styles.Boader, Color.White);
+                string_display = DB.GetStringDisplay(DataManager.Fonts.Fonts[FontDB.FontType_Desc], DataManager.Strings["map_help3"], -1, StringDisplay.Align.Bottom, new Vector2(0, -100), StringDisplay.Styles.Boader, Color.White);
                 string_display.ZIndex = 99999;
                 this.Add(string_display);
             }
