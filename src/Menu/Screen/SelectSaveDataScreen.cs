@@ -30,7 +30,7 @@ namespace RenroZo.Menu.Screen
 
         //----------
         public SelectSaveDataScreen()
-            : base(3)
+            : base(SaveDataController.SaveDataLength)
         {
             _ConfirmScreen = new ConfirmScreen(DataManager.Strings["save_override"]);
             _ConfirmScreen.CloseEvent += new ScreenBase.CloseEventHandler(_ConfirmScreen_CloseEvent);
@@ -59,9 +59,9 @@ namespace RenroZo.Menu.Screen
             Add(DB.GetBitmapImageObj(DataManager.ImagesResource["/title/v_scroll.png"], 620, 680, 0, 1000, 0));
 
             //------------
-            _HasSaveDatas = new bool[3];
-            _EntryList = new EntryItem[3];
-            for (int i = 0; i < 3; i++)
+            _HasSaveDatas = new bool[SaveDataController.SaveDataLength];
+            _EntryList = new EntryItem[SaveDataController.SaveDataLength];
+            for (int i = 0; i < SaveDataController.SaveDataLength; i++)
             {
                 _HasSaveDatas[i] = RenroZoMain.SaveDataController.HasSaveDataAt(i);
 
