@@ -84,7 +84,7 @@ namespace RenroZo.Camera
 
             // Example: PlayTime 200 with 50 ms left gives t = 0.75. A PlayTime of zero divides by
             // zero.
-            float t = 1f - (_CurrentPlayTime / (int)PlayTime);
+            float t = 1f - (_CurrentPlayTime / PlayTime);
 
             // On overshoot, t is clamped to 1 so the final Position matches the end values
             // exactly.

@@ -45,8 +45,7 @@ namespace RenroZo.Camera.Tweens
             }
             // Progress runs from 0 to 1, for example 400 ms of 1000 left gives 0.6. It returns 1
             // once, then turns the tween off.
-            float ratio = 1.0f - (float)_CurrentPlayTime / (float)_PlayTime;
-            return ratio;
+            return 1.0f - _CurrentPlayTime / _PlayTime;
         }
     }
 }
