@@ -57,7 +57,7 @@ namespace RenroZo.Menu.Screen
 			init.BitmapParticle = 80;					// 追加BitmapParticle
 			init.PEmitter = 3;
 			init.BitmapNumberObj = 0;
-			DB.CreateInstance((BitmapScreen)this, init, true, false, true);
+			DB.CreateInstance(this, init, true, false, true);
 
 			RenroZoMain.SaveDataController.LoadComplete += new SaveDataController.LoadCompleteEventHandler(SaveDataController_LoadComplete);
 			RenroZoMain.SaveDataController.HasDataComplete += new SaveDataController.HasDataCompleteEventHandler(SaveDataController_HasDataComplete);
