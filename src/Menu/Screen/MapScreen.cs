@@ -224,7 +224,7 @@ namespace RenroZo.Menu.Screen
 
             // Uses the first pad that was connected, falling back to player one.
             var gamepad_state = input.CurrentGamePadStates[(int)PlayerIndex.One];
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < InputState.MaxInputs; i++)
             {
                 if (input.GamePadWasConnected[i])
                 {
