@@ -139,7 +139,7 @@ namespace RenroZo.RSEffect.Particle
             _CurrentTime += (gameTime.ElapsedGameTime.Milliseconds * TimeManager.Scale);
             // per is how far through its life the emitter is, from 0 to 1, and is clamped to 1
             // once life ends.
-            float per = (float)_CurrentTime / _Life;
+            float per = _CurrentTime / _Life;
             if (_Life > 0)
             {
                 if (_CurrentTime > _Life)
