@@ -52,53 +52,53 @@ namespace RenroZo.RSEffect.Particle
         public bool IsRadDir;
 
         /// <summary>
-        /// Each field becomes a + rand * b, with rand in [0, 1); writing into src changes the
+        /// Each field becomes a + rand * b, with rand in [0, 1); writing into dst changes the
         /// caller's instance.
         /// </summary>
-        public static void RandomParameter(ParticleParameter a,ParticleParameter b,ParticleParameter src)
+        public static void RandomParameter(ParticleParameter a,ParticleParameter b,ParticleParameter dst)
         {
                 // For example a = 100 and b = 50 give a value from 100 up to but not including
                 // 150; b = 0 always gives a.
-                src.CameraWeight = a.CameraWeight + (float)(RenroZoMain.Random.NextDouble() * b.CameraWeight);
+                dst.CameraWeight = a.CameraWeight + (float)(RenroZoMain.Random.NextDouble() * b.CameraWeight);
                 // The cast to int drops the fraction, so Life ranges from a.Life to a.Life +
                 // b.Life - 1 when b.Life is positive.
-                src.Life = a.Life + (int)(RenroZoMain.Random.NextDouble() * b.Life);
+                dst.Life = a.Life + (int)(RenroZoMain.Random.NextDouble() * b.Life);
 
-                src.Speed1 = a.Speed1 + (float)(RenroZoMain.Random.NextDouble() * b.Speed1);
-                src.SpeedAdd1 = a.SpeedAdd1 + (float)(RenroZoMain.Random.NextDouble() * b.SpeedAdd1);
+                dst.Speed1 = a.Speed1 + (float)(RenroZoMain.Random.NextDouble() * b.Speed1);
+                dst.SpeedAdd1 = a.SpeedAdd1 + (float)(RenroZoMain.Random.NextDouble() * b.SpeedAdd1);
 
-                src.Speed2 = a.Speed2 + (float)(RenroZoMain.Random.NextDouble() * b.Speed2);
-                src.SpeedAdd2 = a.SpeedAdd2 + (float)(RenroZoMain.Random.NextDouble() * b.SpeedAdd2);
+                dst.Speed2 = a.Speed2 + (float)(RenroZoMain.Random.NextDouble() * b.Speed2);
+                dst.SpeedAdd2 = a.SpeedAdd2 + (float)(RenroZoMain.Random.NextDouble() * b.SpeedAdd2);
 
-                src.Speed3 = a.Speed3 + (float)(RenroZoMain.Random.NextDouble() * b.Speed3);
-                src.SpeedAdd3 = a.SpeedAdd3 + (float)(RenroZoMain.Random.NextDouble() * b.SpeedAdd3);
+                dst.Speed3 = a.Speed3 + (float)(RenroZoMain.Random.NextDouble() * b.Speed3);
+                dst.SpeedAdd3 = a.SpeedAdd3 + (float)(RenroZoMain.Random.NextDouble() * b.SpeedAdd3);
 
-                src.AlphaStart = a.AlphaStart + (float)(RenroZoMain.Random.NextDouble() * b.AlphaStart);
-                src.AlphaEnd = a.AlphaEnd + (float)(RenroZoMain.Random.NextDouble() * b.AlphaEnd);
+                dst.AlphaStart = a.AlphaStart + (float)(RenroZoMain.Random.NextDouble() * b.AlphaStart);
+                dst.AlphaEnd = a.AlphaEnd + (float)(RenroZoMain.Random.NextDouble() * b.AlphaEnd);
 
-                src.Rad = a.Rad + (float)(RenroZoMain.Random.NextDouble() * b.Rad);
-                src.RadAdd = a.RadAdd + (float)(RenroZoMain.Random.NextDouble() * b.RadAdd);
+                dst.Rad = a.Rad + (float)(RenroZoMain.Random.NextDouble() * b.Rad);
+                dst.RadAdd = a.RadAdd + (float)(RenroZoMain.Random.NextDouble() * b.RadAdd);
 
-                src.Dir1 = a.Dir1 + (float)(RenroZoMain.Random.NextDouble() * b.Dir1);
-                src.DirAdd1 = a.DirAdd1 + (float)(RenroZoMain.Random.NextDouble() * b.DirAdd1);
+                dst.Dir1 = a.Dir1 + (float)(RenroZoMain.Random.NextDouble() * b.Dir1);
+                dst.DirAdd1 = a.DirAdd1 + (float)(RenroZoMain.Random.NextDouble() * b.DirAdd1);
 
-                src.Dir2 = a.Dir2 + (float)(RenroZoMain.Random.NextDouble() * b.Dir2);
-                src.DirAdd2 = a.DirAdd2 + (float)(RenroZoMain.Random.NextDouble() * b.DirAdd2);
+                dst.Dir2 = a.Dir2 + (float)(RenroZoMain.Random.NextDouble() * b.Dir2);
+                dst.DirAdd2 = a.DirAdd2 + (float)(RenroZoMain.Random.NextDouble() * b.DirAdd2);
 
-                src.Dir3 = a.Dir3 + (float)(RenroZoMain.Random.NextDouble() * b.Dir3);
-                src.DirAdd3 = a.DirAdd3 + (float)(RenroZoMain.Random.NextDouble() * b.DirAdd3);
+                dst.Dir3 = a.Dir3 + (float)(RenroZoMain.Random.NextDouble() * b.Dir3);
+                dst.DirAdd3 = a.DirAdd3 + (float)(RenroZoMain.Random.NextDouble() * b.DirAdd3);
 
-                src.Scale = a.Scale + (float)(RenroZoMain.Random.NextDouble() * b.Scale);
+                dst.Scale = a.Scale + (float)(RenroZoMain.Random.NextDouble() * b.Scale);
 
-                src.ScaleDirStart1 = a.ScaleDirStart1 + (float)(RenroZoMain.Random.NextDouble() * b.ScaleDirStart1);
-                src.ScaleDirEnd1 = a.ScaleDirEnd1 + (float)(RenroZoMain.Random.NextDouble() * b.ScaleDirEnd1);
-                src.ScaleDirStart2 = a.ScaleDirStart2 + (float)(RenroZoMain.Random.NextDouble() * b.ScaleDirStart2);
-                src.ScaleDirEnd2 = a.ScaleDirEnd2 + (float)(RenroZoMain.Random.NextDouble() * b.ScaleDirEnd2);
-                src.Scale1 = a.Scale1 + (float)(RenroZoMain.Random.NextDouble() * b.Scale1);
-                src.Scale2 = a.Scale2 + (float)(RenroZoMain.Random.NextDouble() * b.Scale2);
+                dst.ScaleDirStart1 = a.ScaleDirStart1 + (float)(RenroZoMain.Random.NextDouble() * b.ScaleDirStart1);
+                dst.ScaleDirEnd1 = a.ScaleDirEnd1 + (float)(RenroZoMain.Random.NextDouble() * b.ScaleDirEnd1);
+                dst.ScaleDirStart2 = a.ScaleDirStart2 + (float)(RenroZoMain.Random.NextDouble() * b.ScaleDirStart2);
+                dst.ScaleDirEnd2 = a.ScaleDirEnd2 + (float)(RenroZoMain.Random.NextDouble() * b.ScaleDirEnd2);
+                dst.Scale1 = a.Scale1 + (float)(RenroZoMain.Random.NextDouble() * b.Scale1);
+                dst.Scale2 = a.Scale2 + (float)(RenroZoMain.Random.NextDouble() * b.Scale2);
 
                 // Random direction is a base setting; the random range has no say in it.
-                src.IsRadDir = a.IsRadDir;
+                dst.IsRadDir = a.IsRadDir;
         }
     }
 }
