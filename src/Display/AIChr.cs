@@ -335,7 +335,7 @@ namespace RenroZo.Display
                 if (isAlive)
                 {
                     //たまにテレポートで回避
-                    if (ChrParam.DamageSubstitution > (RenroZoMain.Random.Next(0, ACTION_TIME) * 0.1f))
+                    if (ChrParam.DamageSubstitution > (RenroZoMain.Random.Next(0, 10) * 0.1f))
                     {
                         this._Teleport();
                         return flag;
@@ -366,7 +366,7 @@ namespace RenroZo.Display
                 item.Trans.Z = Trans.Z;
                 // Scatters the drop: X force -5 to 4, upward force 10 to 29.
                 item.Force.X = RenroZoMain.Random.Next(-5, 5);
-                item.Force.Y = RenroZoMain.Random.Next(ACTION_TIME, 30);
+                item.Force.Y = RenroZoMain.Random.Next(10, 30);
                 item.Force.Z = 0;
                 BitmapScreen.Add(item);
             }
