@@ -84,7 +84,7 @@ namespace RenroZo.Display
           if ( _Exp > 0 )
           {
             // One payout every third frame, since _ExpTimer counts up to 2 first.
-            if ( _ExpTimer > 1 )
+            if ( _ExpTimer > EXP_ADD_TIME )
             {
               if ( _SoundPlayCounter++ > 1 )
               {
