@@ -197,7 +197,7 @@ namespace RenroZo.Display.Magic
             {
                 // The blast box is centered on the projectile's X and Z, with Z used as the ground
                 // depth axis.
-                BitmapScreen.ChrController.ATK(Actor, new Rectangle((int)Trans.X - throw_after.Bomb.Rect.Width / 2, (int)Trans.Z - throw_after.Bomb.Rect.Height / 2, throw_after.Bomb.Rect.Width, throw_after.Bomb.Rect.Height), Trans.X, Trans.Z, 40, throw_after.Bomb.Damage, throw_after.Bomb.BlowForce, throw_after.Bomb.TargetWaitFrame);
+                BitmapScreen.ChrController.ATK(Actor, new Rectangle((int)Trans.X - throw_after.Bomb.Rect.Width / 2, (int)Trans.Z - throw_after.Bomb.Rect.Height / 2, throw_after.Bomb.Rect.Width, throw_after.Bomb.Rect.Height), Trans.X, Trans.Z, Z_AREA, throw_after.Bomb.Damage, throw_after.Bomb.BlowForce, throw_after.Bomb.TargetWaitFrame);
             }
         }
     }
