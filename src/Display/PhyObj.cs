@@ -136,7 +136,7 @@ namespace RenroZo.Display
             {
                 // The shadow sits one step below this object in draw order. It is removed together
                 // with the object.
-                _Shadow = BitmapScreen.DB.GetShadow(this, 40, ZIndex - 1);
+                _Shadow = BitmapScreen.DB.GetShadow(this, Shadow.DEFAULT_SIZE, ZIndex - 1);
                 BitmapScreen.Add(_Shadow);
             }
         }

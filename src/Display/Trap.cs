@@ -137,7 +137,7 @@ namespace RenroZo.Display
             {
                 // The shadow sits one layer below the trap and only joins the screen in
                 // AddedBitmapScreen.
-                _Shadow = BitmapScreen.DB.GetShadow(this, 40, this.ZIndex - 1);
+                _Shadow = BitmapScreen.DB.GetShadow(this, Shadow.DEFAULT_SIZE, this.ZIndex - 1);
             }
 
             SetAnimation(Animation.AnimationID.ID.Idle_Left);
