@@ -89,7 +89,7 @@ namespace RenroZo.Display
             {
                 // The interval is measured in game milliseconds scaled by TimeManager.Scale, so
                 // slow motion also slows the sound.
-                this._IdleSoundTimer += ((float)gameTime.ElapsedGameTime.Milliseconds) * TimeManager.Scale;
+                this._IdleSoundTimer += gameTime.ElapsedGameTime.Milliseconds * TimeManager.Scale;
                 if (this._IdleSoundTimer > this._IdleSoundTick)
                 {
                     this._IdleSoundTimer = 0;

@@ -82,8 +82,8 @@ namespace RenroZo.Display
         /// </summary>
         public virtual bool InCamera(Camera2D camera)
         {
-            Rectangle cr = new Rectangle((int)((float)camera.Trans.Rect.X * CameraWeight), 
-                (int)((float)camera.Trans.Rect.Y * CameraWeight),
+            Rectangle cr = new Rectangle((int)(camera.Trans.Rect.X * CameraWeight), 
+                (int)(camera.Trans.Rect.Y * CameraWeight),
                 camera.Trans.Rect.Width,
                 camera.Trans.Rect.Height);
             return cr.Intersects(Trans.Rect);

@@ -72,7 +72,7 @@ namespace RenroZo.Display
             if (_IsMoveForDir)
             {
                 // Points the sprite along its motion instead of spinning it.
-                this._Rad = (float)Math.Atan2((double)this.Force.X, (double)(this.Force.Y - this.Force.Z)) - MathHelper.PiOver2;
+                this._Rad = (float)Math.Atan2(this.Force.X, this.Force.Y - this.Force.Z) - MathHelper.PiOver2;
             }
             else
             {
