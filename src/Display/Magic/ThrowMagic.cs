@@ -58,7 +58,7 @@ namespace RenroZo.Display.Magic
             _MotionList = motion_list;
             // A null motion list means the projectile draws only its base image and never touches
             // frame animation.
-            _IsMotion = (_MotionList != null) ? true : false;
+            _IsMotion = _MotionList != null;
             _CurrentMotion = null;
             if (_IsMotion)
             {
