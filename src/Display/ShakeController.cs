@@ -80,11 +80,11 @@ namespace RenroZo.Display
             float length_x = _Start_Length.X - _Start_Length.X * percent;
             float length_y = _Start_Length.Y - _Start_Length.Y * percent;
 
-            float radius_x = _Start_Rad.X + _End_Rad.X * percent;
-            float radius_y = _Start_Rad.Y + _End_Rad.Y * percent;
+            float rad_x = _Start_Rad.X + _End_Rad.X * percent;
+            float rad_y = _Start_Rad.Y + _End_Rad.Y * percent;
 
-            Position.X = (float)Math.Cos(radius_x) * length_x;
-            Position.Y = (float)Math.Sin(radius_y) * length_y;
+            Position.X = (float)Math.Cos(rad_x) * length_x;
+            Position.Y = (float)Math.Sin(rad_y) * length_y;
         }
     }
 }
