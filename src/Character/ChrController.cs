@@ -117,11 +117,11 @@ namespace RenroZo.Character
                 if (siinfo == null)
                     return;
 
-                BitmapCharacter check = _BitmapScreen.DB.GetCharacter(siinfo.ChrID, BitmapCharacter.ChrType.AI,
+                BitmapCharacter chr = _BitmapScreen.DB.GetCharacter(siinfo.ChrID, BitmapCharacter.ChrType.AI,
                     siinfo.X, siinfo.Y, siinfo.Z);
-                check.ZIndex = siinfo.ZIndex;
-                check.Event.Copy(siinfo.ChrEvent);
-                AddChr(check, null);
+                chr.ZIndex = siinfo.ZIndex;
+                chr.Event.Copy(siinfo.ChrEvent);
+                AddChr(chr, null);
             }
         }
 
