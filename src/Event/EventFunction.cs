@@ -195,38 +195,38 @@ namespace RenroZo.Event
         }
         public ReturnValue move_camera_start_end(ReturnValue[] args)
         {
-            int start = args[0].Int;
-            int x = args[1].Int;
-            int y = args[2].Int;
-            int speed = args[3].Int;
-            int ease = args[4].Int;
-            screen.CameraController.MoveCamera(start, x, y, speed, ease);
+            int time = args[0].Int;
+            int start_x = args[1].Int;
+            int start_y = args[2].Int;
+            int end_x = args[3].Int;
+            int end_y = args[4].Int;
+            screen.CameraController.MoveCamera(time, start_x, start_y, end_x, end_y);
             return new ReturnValue();
         }
         public ReturnValue move_camera_end(ReturnValue[] args)
         {
-            int x = args[0].Int;
-            int y = args[1].Int;
-            int speed = args[2].Int;
-            screen.CameraController.MoveCamera(x, y, speed);
+            int time = args[0].Int;
+            int end_x = args[1].Int;
+            int end_y = args[2].Int;
+            screen.CameraController.MoveCamera(time, end_x, end_y);
             return new ReturnValue();
         }
         public ReturnValue move_camera_uid(ReturnValue[] args)
         {
-            int speed = args[0].Int;
+            int time = args[0].Int;
             string uid = args[1].String;
             // The uid must already be registered. Otherwise the dictionary lookup throws rather
             // than returning null.
             Display.BitmapCharacter chr = screen.ChrController.ChrHash[uid];
-            screen.CameraController.MoveCamera(speed, chr);
+            screen.CameraController.MoveCamera(time, chr);
             return new ReturnValue();
         }
         public ReturnValue shake_camera(ReturnValue[] args)
         {
             int time = args[0].Int;
-            float ampVert = args[1].Float;
-            float ampHori = args[2].Float;
-            screen.CameraController.ShakeCamera(time, ampVert, ampHori);
+            float rad = args[1].Float;
+            float power = args[2].Float;
+            screen.CameraController.ShakeCamera(time, rad, power);
             return new ReturnValue();
         }
         public ReturnValue add_chr(ReturnValue[] args)
@@ -362,12 +362,12 @@ namespace RenroZo.Event
         }
         public ReturnValue set_camera_limit_rect(ReturnValue[] args)
         {
-            int chrz = args[0].Int;
+            int time = args[0].Int;
             int x = args[1].Int;
             int y = args[2].Int;
             int w = args[3].Int;
             int h = args[4].Int;
-            screen.SetCameraLimitRect(chrz, new Microsoft.Xna.Framework.Rectangle(x, y, w, h));
+            screen.SetCameraLimitRect(time, new Microsoft.Xna.Framework.Rectangle(x, y, w, h));
             return new ReturnValue();
         }
         public ReturnValue add_image(ReturnValue[] args)
@@ -893,12 +893,12 @@ namespace RenroZo.Event
         }
         public ReturnValue set_time(ReturnValue[] args)
         {
-            float play = args[0].Float;
-            float cha = args[1].Float;
-            float ai = args[2].Float;
-            float eff = args[3].Float;
+            float start_time = args[0].Float;
+            float end_time = args[1].Float;
+            float scale_time = args[2].Float;
+            float scale = args[3].Float;
 
-            Animation.TimeManager.SetTime(play, cha, ai, eff);
+            Animation.TimeManager.SetTime(start_time, end_time, scale_time, scale);
 
             return new ReturnValue();
         }
