@@ -377,24 +377,24 @@ namespace RenroZo.Event
             int x = args[1].Int;
             int y = args[2].Int;
             int z = args[3].Int;
-            int cri = args[4].Int;
-            float rot = args[5].Float;
+            int z_index = args[4].Int;
+            float camera_weight = args[5].Float;
             string uid = args[6].String;
 
             // The image name has to be a key in ImagesResource, or the lookup throws before
             // anything is added.
-            Display.BitmapObj obj = screen.DB.GetBitmapImageObj(Data.DataManager.ImagesResource[imgname], x, y, z, cri, rot);
+            Display.BitmapObj obj = screen.DB.GetBitmapImageObj(Data.DataManager.ImagesResource[imgname], x, y, z, z_index, camera_weight);
             screen.ChrController.AddBitmapObj(obj, uid);
             return new ReturnValue();
         }
         public ReturnValue add_boss_hp_bar(ReturnValue[] args)
         {
             string target_uid = args[0].String;
-            int width = args[1].Int;
+            int pos_x = args[1].Int;
             int y = args[2].Int;
             string uid = args[3].String;
             Display.BitmapCharacter obj = screen.ChrController.ChrHash[target_uid];
-            Display.BossHPBar bossbar = screen.DB.GetBossHPBar(obj, width, y);
+            Display.BossHPBar bossbar = screen.DB.GetBossHPBar(obj, pos_x, y);
             screen.ChrController.AddBitmapObj(bossbar, uid);
             return new ReturnValue();
         }
@@ -442,16 +442,16 @@ namespace RenroZo.Event
         public ReturnValue add_animation(ReturnValue[] args)
         {
             string motion = args[0].String;
-            int chrz = args[1].Int;
-            int x = args[2].Int;
-            int y = args[3].Int;
-            int z = args[4].Int;
-            float rot = args[5].Float;
+            int x = args[1].Int;
+            int y = args[2].Int;
+            int z = args[3].Int;
+            int z_index = args[4].Int;
+            float camera_weight = args[5].Float;
             int frame_time = args[6].Int;
             string uid = args[7].String;
 
             Display.BitmapAnimationObj obj = screen.DB.GetBitmapAnimationObj(
-                screen.DB.GetMotionFromCash(motion), chrz, x, y, z, rot, false);
+                screen.DB.GetMotionFromCash(motion), x, y, z, z_index, camera_weight, false);
             // A frame_time of 0 or less keeps the default speed. For example, 30 gives a
             // FrameFactor of 30/60 = 0.5.
             if (frame_time > 0)
@@ -717,31 +717,31 @@ namespace RenroZo.Event
         public ReturnValue sound_play(ReturnValue[] args)
         {
             string dir = args[0].String;
-            int num = args[1].Int;
-            float pan = args[2].Float;
-            float volume = args[3].Float;
-            float pitch = args[4].Float;
-            Sound.SoundController.Play(dir, num, pan, volume, pitch);
+            int trans_time = args[1].Int;
+            float volume = args[2].Float;
+            float pitch = args[3].Float;
+            float pan = args[4].Float;
+            Sound.SoundController.Play(dir, trans_time, volume, pitch, pan);
             return new ReturnValue();
         }
 
         public ReturnValue sound_stop(ReturnValue[] args)
         {
             string dir = args[0].String;
-            int num = args[1].Int;
-            float pan = args[2].Float;
-            float volume = args[3].Float;
-            float pitch = args[4].Float;
-            Sound.SoundController.Stop(dir, num, pan, volume, pitch);
+            int trans_time = args[1].Int;
+            float volume = args[2].Float;
+            float pitch = args[3].Float;
+            float pan = args[4].Float;
+            Sound.SoundController.Stop(dir, trans_time, volume, pitch, pan);
             return new ReturnValue();
         }
         public ReturnValue sound_stop_all(ReturnValue[] args)
         {
-            int attackflag = args[0].Int;
-            float pan = args[1].Float;
-            float volume = args[2].Float;
-            float pitch = args[3].Float;
-            Sound.SoundController.StopAll(attackflag, pan, volume, pitch);
+            int trans_time = args[0].Int;
+            float volume = args[1].Float;
+            float pitch = args[2].Float;
+            float pan = args[3].Float;
+            Sound.SoundController.StopAll(trans_time, volume, pitch, pan);
             return new ReturnValue();
         }
 
@@ -762,7 +762,7 @@ namespace RenroZo.Event
         {
             string msg_key = args[0].String;
             int font = args[1].Int;
-            int draw = args[2].Int;
+            int time = args[2].Int;
             int align = args[3].Int;
             int x = args[4].Int;
             int y = args[5].Int;
@@ -771,7 +771,7 @@ namespace RenroZo.Event
             // message twice therefore reuses one uid, and remove_obj(msg_key) takes it down.
             string msg = Data.DataManager.Strings[msg_key];
             Display.StringDisplay sd_msg = screen.DB.GetStringDisplay(
-                Data.DataManager.Fonts.Fonts[font], msg, draw,
+                Data.DataManager.Fonts.Fonts[font], msg, time,
                 (Display.StringDisplay.Align)align,
                 new Microsoft.Xna.Framework.Vector2(x, y), Display.StringDisplay.Styles.DropShadow, Microsoft.Xna.Framework.Color.White);
 
