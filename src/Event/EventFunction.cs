@@ -421,7 +421,7 @@ namespace RenroZo.Event
             int cx = args[0].Int;
             int cy = args[1].Int;
             bool is_appare = args[2].Bool;
-            Microsoft.Xna.Framework.Vector2 center = new Microsoft.Xna.Framework.Vector2((float)cx, (float)cy);
+            Microsoft.Xna.Framework.Vector2 center = new Microsoft.Xna.Framework.Vector2(cx, cy);
             Display.CircleMask mask = screen.DB.GetCircleMask(center, is_appare);
             screen.Add(mask);
             return new ReturnValue();
@@ -456,7 +456,7 @@ namespace RenroZo.Event
             // FrameFactor of 30/60 = 0.5.
             if (frame_time > 0)
             {
-                obj.FrameFactor = ((float)frame_time) / 60.0f;
+                obj.FrameFactor = frame_time / 60.0f;
             }
             screen.ChrController.AddBitmapObj(obj, uid);
             return new ReturnValue();
@@ -487,7 +487,7 @@ namespace RenroZo.Event
             string new_uid = args[3].String;
 
             RenroZo.Character.CharacterOperator chr_op = screen.DB.GetCharacterOperator(
-                (Display.BitmapCharacter)screen.ChrController.ChrHash[uid],
+                screen.ChrController.ChrHash[uid],
                 new Microsoft.Xna.Framework.Vector2(x, y)
                 );
             screen.ChrController.AddBitmapObj(chr_op, new_uid);
@@ -800,8 +800,7 @@ namespace RenroZo.Event
             string uid = args[0].String;
             int id = args[1].Int;
             int time = args[2].Int;
-            var obj = screen.ChrController.ChrHash[uid];
-            var chr = obj as Display.BitmapCharacter;
+            var chr = screen.ChrController.ChrHash[uid];
             chr.SetAnimation((Animation.AnimationID.ID)id);
             // The character is held in WAIT for the given time, so the animation that was set is
             // not replaced by other actions straight away.
@@ -812,8 +811,7 @@ namespace RenroZo.Event
         {
             string uid = args[0].String;
             float powery = args[1].Float;
-            var obj = screen.ChrController.ChrHash[uid];
-            var chr = obj as Display.BitmapCharacter;
+            var chr = screen.ChrController.ChrHash[uid];
             chr.Jump(powery, 0);
             return new ReturnValue();
         }
@@ -831,8 +829,7 @@ namespace RenroZo.Event
             string chr_uid = args[0].String;
             string weapon_key = args[1].String;
 
-            var obj = screen.ChrController.ChrHash[chr_uid];
-            var chr = obj as Display.BitmapCharacter;
+            var chr = screen.ChrController.ChrHash[chr_uid];
             Display.Item.Weapon wpn = screen.DB.GetWeapon(weapon_key);
             chr.SetWeapon(wpn);
             return new ReturnValue();
