@@ -748,10 +748,10 @@ namespace RenroZo.Event
         public ReturnValue show_title(ReturnValue[] args)
         {
             // The title text is looked up by the current stage's scene id and shown for 2000 with
-            // font 0, centred.
+            // the scene title font, centred.
             string title = Data.DataManager.Strings[screen.DB.CurrentStage.SceneID];
 
-            Display.StringDisplay disp = screen.DB.GetStringDisplay(Data.DataManager.Fonts.Fonts[0],
+            Display.StringDisplay disp = screen.DB.GetStringDisplay(Data.DataManager.Fonts.Fonts[Data.FontDB.FontType_ScenceTitle],
                 title, 2000,
                 Display.StringDisplay.Align.Middle, Microsoft.Xna.Framework.Vector2.Zero,
                 Display.StringDisplay.Styles.DropShadow, Microsoft.Xna.Framework.Color.White);
