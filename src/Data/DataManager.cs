@@ -414,7 +414,7 @@ namespace RenroZo.Data
                     {
                         BitmapImageObj bio = GetBitmapImageObj(
                             ImagesResource[info_si.FileName],
-                            (int)info_si.X, (int)info_si.Y, (int)info_si.Z,
+                            info_si.X, info_si.Y, info_si.Z,
                             info_si.ZIndex, info_si.CameraWeight);
                         screen.Add(bio);
                     }
