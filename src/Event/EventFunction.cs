@@ -420,9 +420,9 @@ namespace RenroZo.Event
         {
             int cx = args[0].Int;
             int cy = args[1].Int;
-            bool is_appare = args[2].Bool;
+            bool is_out = args[2].Bool;
             Microsoft.Xna.Framework.Vector2 center = new Microsoft.Xna.Framework.Vector2(cx, cy);
-            Display.CircleMask mask = screen.DB.GetCircleMask(center, is_appare);
+            Display.CircleMask mask = screen.DB.GetCircleMask(center, is_out);
             screen.Add(mask);
             return new ReturnValue();
         }
