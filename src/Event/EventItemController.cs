@@ -35,6 +35,7 @@ namespace RenroZo.Event
                 event_thread.Complete += new EventThread.CompleteEventHandler(event_thread_Complete);
                 Thread thread = new Thread(event_thread.Run);
                 thread.Name = "event_script_" + i;
+                thread.IsBackground = true;
                 thread.Start();
 
                 ThreadQueueItem item = new ThreadQueueItem(event_thread, thread);
@@ -105,11 +106,8 @@ namespace RenroZo.Event
         public void Dispose()
         {
             // .NET has no Thread.Abort: with EventFunction.IsActive off the threads return at their
-            // next command, and as background threads any that is still blocked ends with the process.
-            foreach (ThreadQueueItem item in _ThreadQueueItems)
-            {
-                item.Thread.IsBackground = true;
-            }
+            // next command, and as background threads (set where they are created) any that is
+            // still blocked ends with the process.
         }
     }
 }

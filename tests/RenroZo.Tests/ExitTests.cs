@@ -1,4 +1,8 @@
+using System.Reflection;
+using System.Threading;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using RenroZo.Event;
 using RenroZo.Menu;
 using RenroZo.Menu.Screen;
 using Xunit;
@@ -37,6 +41,35 @@ namespace RenroZo.Tests
             _Game.Press(Keys.Enter);
             _Game.Frames(2);
             Assert.True(exiting);
+        }
+    }
+
+    /// <summary>The game's exit notice, which does not end the game, with a stage open.</summary>
+    [Collection("game")]
+    public class StageExitTests
+    {
+        private readonly GameFixture _Game;
+
+        public StageExitTests(GameFixture game)
+        {
+            _Game = game;
+        }
+
+        [Fact]
+        public void TheExitWithAStageOpenAfterItsEventThreadsHaveEndedRaisesNoError()
+        {
+            GameScreen stage = _Game.StartStage("scene\\start", "chr\\c012");
+            // The exit turns EventFunction.IsActive off first, and the idle event threads may end
+            // before it disposes them.
+            EventFunction.IsActive = false;
+            object[] items = (object[])typeof(EventItemController).GetField("_ThreadQueueItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(stage.EventItemController);
+            foreach (object item in items)
+            {
+                Assert.True(((Thread)item.GetType().GetField("Thread").GetValue(item)).Join(5000));
+            }
+
+            // The game's notice of its exit, without the ending that the other case does.
+            typeof(Game).GetMethod("OnExiting", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(GameFixture.Game, new object[] { GameFixture.Game, new ExitingEventArgs() });
         }
     }
 }
